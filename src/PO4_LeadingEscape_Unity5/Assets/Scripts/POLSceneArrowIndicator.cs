@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class POLSceneArrowIndicator : MonoBehaviour {
+
+	public SpriteRenderer mBody;
+	public Transform followTransform;
+	bool isRight = true;
+	// Use this for initialization
+	void Start () {
+		mBody = GetComponent<SpriteRenderer> ();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+		UpdatePosition ();
+	}
+
+	void UpdatePosition() {
+		Rect camRect = ROHelper.ViewPortInCamWorldRect (POLGameController.Instance.cam, transform.position.z);
+
+
+		if (camRect.Contains (followTransform.position)) {
+			mBody.enabled = false;
+		} 
+
+		if (followTransform.position.x < camRect.min.x) {
+			isRight = false;
+		}
+
+		float yy = followTransform.position.y;
+
+		Vector3 targetPosition = new Vector3 (camRect.max.x, yy, transform.position.z);
+
+		if (!isRight) {
+			targetPosition.x = camRect.min.x;
+			mBody.flipY = true;
+		} else {
+			mBody.flipY = false;
+		}
+
+		transform.position = targetPosition;
+
+	}
+}
