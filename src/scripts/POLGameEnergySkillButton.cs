@@ -128,8 +128,7 @@ public class POLGameEnergySkillButton : MonoBehaviour
                 }
                 else if (type == "REMOVE")
                 {
-
-                    
+                    POLGameController.Instance.RemoveDangers(1);
                 }
 
                 Vector3 toPosition = POLGameController.Instance.player.bottomCollide.transform.position;

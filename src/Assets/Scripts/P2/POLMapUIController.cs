@@ -769,7 +769,8 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 
 	void Start()
 	{
-
+		NotificationCenter.DefaultCenter.AddObserver(this, "CoinsNumberChanged");
+		NotificationCenter.DefaultCenter.AddObserver(this, "EnergyTimeChanged");
 		PersistentSingleton<POLGameManager>.Instance.continueLosingTimes = 0;
 
 		RefreshSubscribeStatus();
@@ -1676,10 +1677,10 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 			}
 		}
 
-		if (DalnoRexSDKServerConfig.Community && !DalnoRexSDKServerConfig.CommunityOp)
+		if (IdreamSkySDKServerConfig.Community && !IdreamSkySDKServerConfig.CommunityOp)
 		{
-			communityButton.SetActive(DalnoRexSDKServerConfig.Community);
-			DalnoRexSDKServerConfig.CommunityOp = true;
+			communityButton.SetActive(IdreamSkySDKServerConfig.Community);
+			IdreamSkySDKServerConfig.CommunityOp = true;
 		}
 	}
 
@@ -2117,7 +2118,7 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 
 	public void ShowCommunity()
 	{
-		DalnoRexSDK.ShowCommunity();
+		IdreamSkySDK.ShowCommunity();
 	}
 
 	public void DEBUG_OpenGodLike()

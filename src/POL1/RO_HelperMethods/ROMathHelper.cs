@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public static class ROMathHelper {
+
+	// the named side of the object is turned toward the target
+	public enum FacingDirection {
+		UP = 90,
+		DOWN = 270
+	}
+
+	public static Quaternion FaceObject(Vector2 from, Vector2 to, FacingDirection facing) {
+		Vector2 direction = to - from;
+		float angle = Mathf.Atan2(direction.y, direction.x) * 57.29578f;
+		return Quaternion.AngleAxis(angle - (float)facing, Vector3.forward);
+	}
+}

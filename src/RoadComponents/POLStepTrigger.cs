@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+public class POLStepTrigger : MonoBehaviour {
+	public UnityEvent willEnterStepEvent;
+	public UnityEvent onEnterStepEvent;
+}
