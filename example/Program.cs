@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The host program: does the engine's part (scenes and prefabs built in code, the frame loop) and reads typed commands.
+public static class Program
+{
+	public static void Main(string[] args)
+	{
+		Game.Start(Environment.GetEnvironmentVariable("POL_SAVE_DIR") ?? "save");
+		Console.WriteLine("commands: tap NAME | key a|d|esc | wait SECONDS | show | quit");
+		string line;
+		while ((line = Console.ReadLine()) != null && Game.Command(line, Console.Out)) { }
+	}
+}
+
+public static class Game
+{
+	public const float FrameTime = 1f / 30f;
+
+	// Resets the engine, registers the scenes and prefabs and loads the first scene, saving progress under saveDir.
+	public static void Start(string saveDir)
+	{
+		EngineHost.Reset();
+		EngineHost.PersistentDataPath = Path.GetFullPath(saveDir);
+		Scenes.Register();
+		Prefabs.Register();
+		EngineHost.StartScene(Scenes.First);
+		EngineHost.Frame(FrameTime);
+	}
+
+	// Runs one typed command; false on quit.
+	public static bool Command(string line, TextWriter output)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return true;
+		string arg = words.Length > 1 ? words[1].Trim() : "";
+		switch (words[0])
+		{
+		case "quit":
+			return false;
+		case "wait":
+			EngineHost.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture), FrameTime);
+			break;
+		case "key":
+			KeyCode key = arg == "a" ? KeyCode.A : arg == "d" ? KeyCode.D : arg == "esc" ? KeyCode.Escape : KeyCode.None;
+			if (key == KeyCode.None) { output.WriteLine("unknown key: " + arg); break; }
+			EngineHost.PressKey(key);
+			EngineHost.Frame(FrameTime);
+			EngineHost.Frame(FrameTime);
+			break;
+		case "tap":
+			GameObject target = UIHost.FindTappable(arg);
+			if (target == null || !UIHost.Tap(target)) { output.WriteLine("nothing to tap named " + arg); break; }
+			EngineHost.Frame(FrameTime);
+			break;
+		case "show":
+			output.WriteLine("scene " + EngineHost.ActiveSceneName);
+			foreach (string s in UIHost.Describe()) output.WriteLine(s);
+			break;
+		default:
+			output.WriteLine("unknown command: " + words[0]);
+			break;
+		}
+		return true;
+	}
+}
