@@ -1,4 +1,5 @@
-// Stand-in for ProCamera2D (Luis Pedro Fonseca camera plug-in): the components hold the offset, follow flags, top boundary and last shake preset the game sets; the camera is not moved.
+// Stand-in for ProCamera2D (Luis Pedro Fonseca camera plug-in): the camera follows its targets (set by the scene) with the offset and follow flags the game sets, kept under the top boundary; a shake only records its preset.
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Com.LuisPedroFonseca.ProCamera2D
@@ -7,6 +8,17 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 	{
 		public Vector2 OverallOffset;
 		public bool FollowHorizontal = true, FollowVertical = true;
+		public List<Transform> CameraTargets = new List<Transform>();
+		void LateUpdate()
+		{
+			if (CameraTargets.Count == 0 || CameraTargets[0] == null) return;
+			Vector3 p = transform.position, t = CameraTargets[0].position;
+			if (FollowHorizontal) p.x = t.x + OverallOffset.x;
+			if (FollowVertical) p.y = t.y + OverallOffset.y;
+			ProCamera2DNumericBoundaries b = GetComponent<ProCamera2DNumericBoundaries>();
+			if (b != null) p.y = Mathf.Min(p.y, b.TopBoundary);
+			transform.position = p;
+		}
 	}
 
 	public class ProCamera2DNumericBoundaries : MonoBehaviour

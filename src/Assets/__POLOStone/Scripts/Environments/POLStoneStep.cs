@@ -42,7 +42,12 @@ public class POLStoneStep : MonoBehaviour {
 		POLGameController gc = POLGameController.Instance;
 		if (right) {
 			ShowRightInputAnimation();
-			gc.PassFocus(this);
+			// the end stone is handled once the girl lands on it (OnEnterStep), not twice
+			if (this == gc.road.endStep) {
+				gc.PopStepFocus(this);
+			} else {
+				gc.PassFocus(this);
+			}
 			gc.MovePlayerOntoStep(gc.player, this);
 		} else {
 			gc.ErrorInput();
