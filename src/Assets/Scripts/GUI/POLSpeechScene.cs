@@ -12,6 +12,7 @@ public class POLSpeechScene : MonoBehaviour {
 	List<string> texts;
 	UnityEvent onEnd;
 	int index;
+	float shownTime;
 
 	public static void ShowSpeechSceneWithImage(List<string> texts, string imagePath, UnityEvent onEnd) {
 		GameObject go = Instantiate(Resources.Load<GameObject>("GUI/SpeechScene"));
@@ -33,8 +34,17 @@ public class POLSpeechScene : MonoBehaviour {
 		image.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 	}
 
+	// the story also goes on by itself: the map turns its EventSystem off while the chapter story plays
+	void Update() {
+		shownTime += Time.unscaledDeltaTime;
+		if (shownTime > 3f) {
+			NextTapped();
+		}
+	}
+
 	// the full-screen button: next text, and after the last one the end
 	public void NextTapped() {
+		shownTime = 0;
 		index++;
 		if (index < texts.Count) {
 			speechText.text = texts[index];
