@@ -59,6 +59,10 @@ public static class Game
 		case "show":
 			output.WriteLine("scene " + EngineHost.ActiveSceneName);
 			foreach (string s in UIHost.Describe()) output.WriteLine(s);
+			// the stones a player sees lit as the next to tap
+			if (POLGameController.Instance != null)
+				foreach (POLStoneStep step in POLGameController.Instance.focusingSteps)
+					if (step != null) output.WriteLine("next stone " + (step.type == POLStoneStep.StepType.TYPE_MOON ? "MOON" : "STAR"));
 			break;
 		default:
 			output.WriteLine("unknown command: " + words[0]);
