@@ -51,6 +51,8 @@ public static partial class Scenes
 		gc.player = Player();
 		camScript.CameraTargets.Add(gc.player.transform);
 		gc.uiController = UI(canvas, challenge);
+		Build.Obj("SceneArrowIndicator", null, typeof(SpriteRenderer)).AddComponent<POLSceneArrowIndicator>().followTransform = gc.player.transform;
+		Build.Obj("HighLightController").AddComponent<ROHighLightController>().highlightBlackBackgroundSprite = Build.Child<SpriteRenderer>(cam.transform, "HighlightBackground");
 	}
 
 	// the girl: stands above the first stone of the level (at the origin)
