@@ -80,7 +80,7 @@ namespace UnityEngine
 
 		static bool Copied(FieldInfo f)
 		{
-			if (f.IsInitOnly || f.IsNotSerialized || f.IsLiteral) return false;
+			if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsLiteral) return false;
 			return (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Serializable(f.FieldType);
 		}
 

@@ -5,14 +5,14 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		static readonly List<Camera> live = new List<Camera>();
+		static readonly List<Camera> cameras = new List<Camera>();
 		public float orthographicSize = 5f;
 		public bool orthographic = true;
 		public Color backgroundColor = Color.black;
-		public static Camera main => live.Find(c => c.CompareTag("MainCamera")) ?? (live.Count > 0 ? live[0] : null);
+		public static Camera main => cameras.Find(c => c.CompareTag("MainCamera")) ?? (cameras.Count > 0 ? cameras[0] : null);
 		public float aspect => (float)Screen.width / Screen.height;
-		void OnEnable() => live.Add(this);
-		void OnDisable() => live.Remove(this);
+		void OnEnable() => cameras.Add(this);
+		void OnDisable() => cameras.Remove(this);
 
 		Vector3 Half => new Vector3(orthographicSize * aspect, orthographicSize, 1f);
 		public Vector3 ViewportToWorldPoint(Vector3 p) =>
