@@ -36,6 +36,7 @@ public static partial class Scenes
 		c.energyText = Build.Text(Build.Obj("Energy", c.infosPanel, typeof(RectTransform)).transform, "energyText");
 
 		c.homeButton = Build.Button(c.transform, "HomeButton", c.HomeButtonTapped);
+		Build.Button(c.transform, "StatusButton", c.StatusButtonTapped);
 		c.chrisBackToNormalButton = Build.Button(c.transform, "ChrisBackToNormalButton", c.ChrisBackToNormalButtonTapped);
 		c.chrisBackToNormalButton.gameObject.SetActive(false);
 		c.chrisBannerButton = c.chrisEntryButton = Build.Button(c.transform, "ChrismasBannerButton", c.ChrisEnrtyButtonTapped);

@@ -28,12 +28,11 @@ public static partial class Scenes
 		Build.Fill(Build.Obj("AnimationScene", Canvas()).AddComponent<POLAnimationScene>());
 	}
 
+	// POLStatus: the map opened as the status page (isOpenedByStatus: entering a level asks before leaving the current one)
 	static void Status()
 	{
-		Transform canvas = Canvas("StatusCanvas");
-		Build.Text(canvas, "Title", "STATUS");
-		// the pause opens this page with the time stopped: going to the map starts it again
-		Build.Button(canvas, "StatusMapButton", () => { Time.timeScale = 1f; POLLoadingSceneController.LoadScene("POLMap"); });
+		Map();
+		UnityEngine.Object.FindObjectOfType<POLMapUIController>().isOpenedByStatus = true;
 	}
 
 	static void TestLoad()
