@@ -154,7 +154,7 @@ public static partial class Scenes
 
 		ui.shareItemAndBossPop = Popout(t, "ShareItemAndBossPop");
 		Build.Button(ui.shareItemAndBossPop.transform, "Share", ui.ShareItemAndBossButtonTapped);
-		Build.Button(ui.shareItemAndBossPop.transform, "Close", () => { ui.shareItemAndBossPop.CloseTapped(); ui.CloseShareItemAndBossButtonTapped(); });
+		Build.Button(ui.shareItemAndBossPop.transform, "Close", ui.shareItemAndBossPop.CloseTapped).onClick.AddListener(ui.CloseShareItemAndBossButtonTapped);
 		POLItemPageController items = ui.shareItemAndBossPop.gameObject.AddComponent<POLItemPageController>();
 		items.itemImages = new Sprite[30];
 		for (int i = 0; i < items.itemImages.Length; i++) items.itemImages[i] = Build.Sprite("item_" + i);
