@@ -6,7 +6,7 @@ namespace MoreMountains.CorgiEngine
 {
 	public class PathMovement : MonoBehaviour
 	{
-		public enum CycleOptions { BackAndForth, Loop, OnlyOnce }
+		public enum CycleOptions { BackAndForth, OnlyOnce }
 
 		public CycleOptions CycleOption;
 		public List<Vector3> Path = new List<Vector3>();
@@ -29,7 +29,6 @@ namespace MoreMountains.CorgiEngine
 			if (_index + _direction >= Path.Count || _index + _direction < 0)
 			{
 				if (CycleOption == CycleOptions.OnlyOnce || Path.Count == 1) _ended = true;
-				else if (CycleOption == CycleOptions.Loop) _index = -1;
 				else _direction = -_direction;
 			}
 			if (!_ended) _index += _direction;

@@ -1,11 +1,10 @@
 // Stand-in for DOTween (Demigiant tween engine): tweens kept in a list and advanced by the engine stand-in's frame loop.
-using System;
 using System.Collections.Generic;
 using DG.Tweening.Core;
 
 namespace DG.Tweening
 {
-	public enum Ease { Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InBack, OutBack, InOutBack, InElastic, OutElastic, OutBounce }
+	public enum Ease { Linear, InSine, InOutSine, OutQuad, InBack, OutBack, InOutBack, InElastic, OutBounce }
 	public enum LoopType { Restart, Yoyo }
 	public enum RotateMode { Fast, FastBeyond360 }
 	public enum UpdateType { Normal }

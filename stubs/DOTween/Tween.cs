@@ -240,11 +240,8 @@ namespace DG.Tweening
 			{
 				case Ease.Linear: return t;
 				case Ease.InSine: return 1 - (float)Math.Cos(t * HalfPi);
-				case Ease.OutSine: return (float)Math.Sin(t * HalfPi);
 				case Ease.InOutSine: return -0.5f * ((float)Math.Cos(Math.PI * t) - 1);
-				case Ease.InQuad: return t * t;
 				case Ease.OutQuad: return -t * (t - 2);
-				case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : -0.5f * ((2 * t - 1) * (2 * t - 3) - 1);
 				case Ease.InBack: return t * t * ((s + 1) * t - s);
 				case Ease.OutBack: t -= 1; return t * t * ((s + 1) * t + s) + 1;
 				case Ease.InOutBack:
@@ -254,10 +251,8 @@ namespace DG.Tweening
 					t -= 2;
 					return 0.5f * (t * t * ((s + 1) * t + s) + 2);
 				case Ease.InElastic:
-				case Ease.OutElastic:
 					if (t <= 0 || t >= 1) return t <= 0 ? 0 : 1;
 					float a = Math.Max(s, 1), p = 0.3f, s0 = p / TwoPi * (float)Math.Asin(1 / a);
-					if (ease == Ease.OutElastic) return a * (float)Math.Pow(2, -10 * t) * (float)Math.Sin((t - s0) * TwoPi / p) + 1;
 					t -= 1;
 					return -(a * (float)Math.Pow(2, 10 * t) * (float)Math.Sin((t - s0) * TwoPi / p));
 				default:

@@ -36,8 +36,6 @@ namespace I2.Loc.SimpleJSON
 
 	public class JSONNode
 	{
-		public virtual JSONNode this[string aKey] { get { return null; } }
-		public virtual JSONNode this[int aIndex] { get { return null; } }
 		public virtual string Value { get { return string.Empty; } }
 		public JSONArray AsArray { get { return this as JSONArray; } }
 		public JSONClass AsObject { get { return this as JSONClass; } }
@@ -48,14 +46,14 @@ namespace I2.Loc.SimpleJSON
 	public class JSONClass : JSONNode
 	{
 		readonly Dictionary<string, JSONNode> items = new Dictionary<string, JSONNode>();
-		public override JSONNode this[string aKey] { get { JSONNode n; return items.TryGetValue(aKey, out n) ? n : null; } }
+		public JSONNode this[string aKey] { get { JSONNode n; return items.TryGetValue(aKey, out n) ? n : null; } }
 		internal override void Add(string aKey, JSONNode aItem) { items[aKey] = aItem; }
 	}
 
 	public class JSONArray : JSONNode
 	{
 		readonly List<JSONNode> items = new List<JSONNode>();
-		public override JSONNode this[int aIndex] { get { return aIndex >= 0 && aIndex < items.Count ? items[aIndex] : null; } }
+		public JSONNode this[int aIndex] { get { return aIndex >= 0 && aIndex < items.Count ? items[aIndex] : null; } }
 		internal override void Add(string aKey, JSONNode aItem) { items.Add(aItem); }
 	}
 

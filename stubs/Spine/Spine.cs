@@ -1,4 +1,4 @@
-// Stand-in for Spine runtime (Esoteric Software skeletal animation): a skeleton colour and per-track current animations timed by the frame loop; nothing is drawn.
+// Stand-in for Spine runtime (Esoteric Software skeletal animation): a skeleton alpha and skin and per-track current animations timed by the frame loop; nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,18 +6,11 @@ namespace Spine
 {
 	public class Skeleton
 	{
-		public float r = 1, g = 1, b = 1, a = 1;
-		public Skin Skin { get; private set; }
+		public float a = 1;
+		public string skinName;
 
-		public void SetSkin(string skinName) { Skin = new Skin(skinName); }
+		public void SetSkin(string skinName) { this.skinName = skinName; }
 		public void SetToSetupPose() { }
-	}
-
-	public class Skin
-	{
-		public string Name { get; }
-
-		public Skin(string name) { Name = name; }
 	}
 
 	public class Animation

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -31,12 +30,7 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
-		public float pixelsPerUnit { get; private set; } = 100f;
-		public Bounds bounds => new Bounds(new Vector3((rect.width / 2 - pivot.x) / pixelsPerUnit, (rect.height / 2 - pivot.y) / pixelsPerUnit, 0), new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-			new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) => new Sprite { texture = texture, name = texture?.name ?? "" };
 	}
 
 	public class Material : Object
@@ -101,10 +95,6 @@ namespace UnityEngine
 		Texture2D tex;
 		public WWW(string url) { this.url = url; }
 		public bool isDone => true;
-		public string error => null;
-		string LocalPath => url.StartsWith("file://") ? url.Substring(7) : url;
-		public byte[] bytes => System.IO.File.Exists(LocalPath) ? System.IO.File.ReadAllBytes(LocalPath) : new byte[0];
-		public string text => System.Text.Encoding.UTF8.GetString(bytes);
 		public Texture2D texture => tex ??= new Texture2D(256, 256) { name = url };
 		public void Dispose() { }
 	}
@@ -124,10 +114,8 @@ namespace UnityEngine
 		internal static void DropCache() => data = null;
 		static void Set(string key, JToken value) { Data[key] = value; Save(); }
 		public static void SetInt(string key, int value) => Set(key, value);
-		public static void SetFloat(string key, float value) => Set(key, new JValue((double)value));
 		public static void SetString(string key, string value) => Set(key, value ?? "");
 		public static int GetInt(string key, int defaultValue = 0) => Data[key] is JValue v && v.Type == JTokenType.Integer ? (int)v : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0f) => Data[key] is JValue v && v.Type == JTokenType.Float ? (float)v : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Data[key] is JValue v && v.Type == JTokenType.String ? (string)v : defaultValue;
 		public static bool HasKey(string key) => Data.ContainsKey(key);
 		public static void DeleteKey(string key) { Data.Remove(key); Save(); }
@@ -145,13 +133,10 @@ namespace UnityEngine
 		public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
 		public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 		public static bool isEditor => false;
-		public static bool isPlaying => true;
 		public static SystemLanguage systemLanguage => SystemLanguage.English;
 		public static int targetFrameRate { get; set; } = -1;
 		public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
-		public static void LoadLevel(int index) => SceneManagement.SceneManager.LoadScene(index);
-		public static void OpenURL(string url) => EngineHost.OpenedURLs.Add(url);
-		public static void Quit() => EngineHost.QuitRequested = true;
+		public static void OpenURL(string url) { }
 	}
 
 	public static class Screen
@@ -182,9 +167,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine(message);
-		public static void LogWarning(object message) => Console.WriteLine(message);
 		public static void LogError(object message) => Console.WriteLine(message);
-		public static void LogFormat(string format, params object[] args) => Console.WriteLine(format, args);
 	}
 
 	public static class Handheld

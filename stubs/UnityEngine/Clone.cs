@@ -11,7 +11,7 @@ namespace UnityEngine
 	{
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation, Transform parent, bool worldStays)
+		internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (original is null || original.destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -32,7 +32,6 @@ namespace UnityEngine
 					if (kv.Key is Component c) CopyFields(c, kv.Value, map, 0);
 				root.name = src.name + "(Clone)";
 				Transform t = root.transform;
-				if (parent != null) t.SetParent(parent, worldStays || position.HasValue);
 				if (position.HasValue) t.position = position.Value;
 				if (rotation.HasValue) t.rotation = rotation.Value;
 			}

@@ -16,7 +16,6 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<(Object obj, float at)> destroys = new List<(Object, float)>();
-		internal static readonly List<string> sceneOrder = new List<string>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>();
 		static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
@@ -30,25 +29,19 @@ namespace UnityEngine
 
 		public static string ActiveSceneName { get; private set; } = "";
 		public static event Action<string> SceneLoaded;
-		public static readonly List<string> OpenedURLs = new List<string>();
-		public static bool QuitRequested { get; internal set; }
 		public static string PersistentDataPath { get => persistentDataPath; set { persistentDataPath = value; PlayerPrefs.DropCache(); } }
 
 		public static void Reset()
 		{
 			foreach (GameObject go in AllObjects()) if (go.transform.parentT == null) DestroyNow(go);
-			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); scenes.Clear(); sceneOrder.Clear();
-			prefabBuilders.Clear(); prefabs.Clear(); pendingLoads.Clear(); loadedScenes.Clear(); OpenedURLs.Clear();
-			building = null; prefabDepth = 0; cloning = 0; ActiveSceneName = ""; QuitRequested = false; SceneLoaded = null;
+			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); scenes.Clear();
+			prefabBuilders.Clear(); prefabs.Clear(); pendingLoads.Clear(); loadedScenes.Clear();
+			building = null; prefabDepth = 0; cloning = 0; ActiveSceneName = ""; SceneLoaded = null;
 			Time.Reset(); Input.Clear(); PlayerPrefs.DropCache(); Resources.cache.Clear();
 			DG.Tweening.DOTween.HostReset();
 		}
 
-		public static void RegisterScene(string name, Action build)
-		{
-			if (!scenes.ContainsKey(name)) sceneOrder.Add(name);
-			scenes[name] = build;
-		}
+		public static void RegisterScene(string name, Action build) => scenes[name] = build;
 		public static void RegisterPrefab(string resourcePath, Func<GameObject> build) { prefabBuilders[resourcePath] = build; prefabs.Remove(resourcePath); }
 		internal static GameObject Prefab(string path)
 		{
@@ -120,7 +113,6 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) => Input.pendingKeys.Add(key);
 		public static void SetMouse(bool down, Vector3 position) { Input.pendingMouse = down; Input.pendingPosition = position; }
 
-		// ---- life-cycle and messages ----
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static MethodInfo Method(Type type, string name, int args)
 		{
@@ -161,7 +153,6 @@ namespace UnityEngine
 			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + method + " has no receiver!");
 		}
 
-		// ---- coroutines ----
 		internal static void Step(Coroutine co)
 		{
 			bool more;
@@ -199,7 +190,6 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done);
 		}
 
-		// ---- destroy and scenes ----
 		internal static void ScheduleDestroy(Object obj, float delay)
 		{
 			if (obj is null || obj.destroyed) return;
@@ -291,26 +281,23 @@ namespace UnityEngine
 	public static class Input
 	{
 		internal static HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>(), upKeys = new HashSet<KeyCode>();
-		internal static bool pendingMouse, mouse, mouseDown, mouseUp;
+		internal static bool pendingMouse, mouse, mouseUp;
 		internal static Vector3 pendingPosition;
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static Vector3 mousePosition { get; private set; }
-		public static bool GetKey(KeyCode key) => keys.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => upKeys.Contains(key);
 		public static bool GetMouseButton(int button) => button == 0 && mouse;
-		public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
 		public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
 		internal static void Latch()
 		{
 			upKeys = keys;
 			keys = pendingKeys;
 			pendingKeys = new HashSet<KeyCode>();
-			mouseDown = pendingMouse && !mouse;
 			mouseUp = !pendingMouse && mouse;
 			mouse = pendingMouse;
 			mousePosition = pendingPosition;
 		}
-		internal static void Clear() { pendingKeys.Clear(); keys.Clear(); upKeys.Clear(); pendingMouse = mouse = mouseDown = mouseUp = false; pendingPosition = Vector3.zero; mousePosition = Vector3.zero; }
+		internal static void Clear() { pendingKeys.Clear(); keys.Clear(); upKeys.Clear(); pendingMouse = mouse = mouseUp = false; pendingPosition = Vector3.zero; mousePosition = Vector3.zero; }
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool destroyed;
 		internal string _name = "";
 		public virtual string name { get => _name; set => _name = value; }
-		public int GetInstanceID() => id;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 		public override bool Equals(object o) => ReferenceEquals(this, o) || o == null && destroyed;
 		public override int GetHashCode() => id;
@@ -24,7 +23,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj, float t = 0f) => EngineHost.ScheduleDestroy(obj, t);
 		public static void DestroyObject(Object obj, float t = 0f) => EngineHost.ScheduleDestroy(obj, t);
-		public static void DestroyImmediate(Object obj) => EngineHost.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -44,14 +42,10 @@ namespace UnityEngine
 			}
 			return found.ToArray();
 		}
-		public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, null, null, false);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, position, rotation, null, false);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Instantiate(original, position, rotation, parent, false);
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace = false) => Cloner.Instantiate(original, null, null, parent, instantiateInWorldSpace);
+		public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, null);
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, position, rotation);
 		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
@@ -60,18 +54,15 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
-	public enum KeyCode { None = 0, Escape = 27, Space = 32, A = 97, D = 100 }
+	public enum KeyCode { None = 0, Escape = 27, A = 97, D = 100 }
 	public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41 }
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
-	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
-	public enum ForceMode2D { Force, Impulse }
+	public enum TextureFormat { RGB24 = 3 }
+	public enum FullScreenMovieControlMode { CancelOnInput }
 
 	public class YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction
@@ -91,7 +82,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal System.Collections.IEnumerator routine;
-		internal string method;
 		internal bool done;
 		internal object wait;
 		internal int waitFrame;

@@ -50,20 +50,12 @@ namespace UnityEngine
 	public class Rigidbody2D : Behaviour
 	{
 		public Vector2 velocity;
-		public float gravityScale = 1f, mass = 1f, angularVelocity;
+		public float gravityScale = 1f, mass = 1f;
 		public bool isKinematic, simulated = true;
-		public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
-			velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f);
+		public void AddForce(Vector2 force) => velocity += force / mass * Time.fixedDeltaTime;
 	}
 
-	public class Collision2D
-	{
-		public Collider2D collider { get; internal set; }
-		public Collider2D otherCollider { get; internal set; }
-		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
-		public Rigidbody2D rigidbody => collider.attachedRigidbody;
-	}
+	public class Collision2D { }
 
 	internal static class Physics2DHost
 	{
@@ -95,8 +87,8 @@ namespace UnityEngine
 				if (a.isTrigger || b.isTrigger) { Send(a, "OnTriggerEnter2D", b); Send(b, "OnTriggerEnter2D", a); }
 				else if (a.attachedRigidbody != null || b.attachedRigidbody != null)
 				{
-					Send(a, "OnCollisionEnter2D", new Collision2D { collider = b, otherCollider = a });
-					Send(b, "OnCollisionEnter2D", new Collision2D { collider = a, otherCollider = b });
+					Send(a, "OnCollisionEnter2D", new Collision2D());
+					Send(b, "OnCollisionEnter2D", new Collision2D());
 				}
 			}
 			foreach (var (a, b) in touching)

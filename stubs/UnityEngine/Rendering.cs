@@ -7,8 +7,6 @@ namespace UnityEngine
 	{
 		static readonly List<Camera> cameras = new List<Camera>();
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
-		public Color backgroundColor = Color.black;
 		public static Camera main => cameras.Find(c => c.CompareTag("MainCamera")) ?? (cameras.Count > 0 ? cameras[0] : null);
 		public float aspect => (float)Screen.width / Screen.height;
 		void OnEnable() => cameras.Add(this);
@@ -38,13 +36,11 @@ namespace UnityEngine
 		public int sortingOrder;
 		public int sortingLayerID;
 		public Material material { get => _instance ??= _shared != null ? new Material(_shared) : new Material { name = name }; set => _instance = _shared = value; }
-		public Material sharedMaterial { get => _instance ?? _shared; set { _shared = value; _instance = null; } }
 		public string sortingLayerName
 		{
 			get => sortingLayerID >= 0 && sortingLayerID < layers.Count ? layers[sortingLayerID] : "Default";
 			set { if (!layers.Contains(value)) layers.Add(value); sortingLayerID = layers.IndexOf(value); }
 		}
-		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 	}
 
 	public class SpriteRenderer : Renderer
@@ -52,16 +48,6 @@ namespace UnityEngine
 		public Sprite sprite;
 		public Color color = Color.white;
 		public bool flipX, flipY;
-		public override Bounds bounds
-		{
-			get
-			{
-				if (sprite == null) return base.bounds;
-				Bounds b = sprite.bounds;
-				Vector3 s = transform.lossyScale;
-				return new Bounds(transform.TransformPoint(b.center), new Vector3(Mathf.Abs(b.size.x * s.x), Mathf.Abs(b.size.y * s.y), 0));
-			}
-		}
 	}
 
 	public class ParticleSystem : Behaviour
@@ -94,14 +80,12 @@ namespace UnityEngine
 	{
 		bool playing;
 		public AudioClip clip;
-		public bool loop, mute, ignoreListenerVolume, playOnAwake = true;
+		public bool loop, ignoreListenerVolume, playOnAwake = true;
 		public float volume = 1f;
 		public bool isPlaying => playing;
 		void Awake() { if (playOnAwake && clip != null) playing = true; }
 		public void Play() => playing = clip != null;
 		public void Pause() => playing = false;
-		public void Stop() => playing = false;
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
 	}
 
 	public static class AudioListener

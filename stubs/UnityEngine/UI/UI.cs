@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.UI (Unity UI): the UI components hold their state and draw nothing; Canvas and CanvasGroup too.
 using System;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
@@ -47,37 +46,27 @@ namespace UnityEngine.UI
 	[Serializable]
 	public struct Navigation
 	{
-		public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+		public enum Mode { None = 0, Automatic = 3 }
 		public Mode mode;
 	}
 
 	[Serializable]
 	public struct ColorBlock
 	{
-		public Color normalColor, highlightedColor, pressedColor, disabledColor;
+		public Color highlightedColor;
 	}
 
-	[Serializable]
-	public struct SpriteState
-	{
-		public Sprite highlightedSprite, pressedSprite, disabledSprite;
-	}
+	public struct SpriteState { }
 
 	[RequireComponent(typeof(RectTransform))]
 	public class Selectable : MonoBehaviour
 	{
-		public enum Transition { None, ColorTint, SpriteSwap, Animation }
+		public enum Transition { ColorTint }
 
 		[SerializeField] bool m_Interactable = true;
 		[SerializeField] Navigation m_Navigation = new Navigation { mode = Navigation.Mode.Automatic };
 		[SerializeField] Transition m_Transition = Transition.ColorTint;
-		[SerializeField] ColorBlock m_Colors = new ColorBlock
-		{
-			normalColor = Color.white,
-			highlightedColor = new Color(245f / 255f, 245f / 255f, 245f / 255f),
-			pressedColor = new Color(200f / 255f, 200f / 255f, 200f / 255f),
-			disabledColor = new Color(200f / 255f, 200f / 255f, 200f / 255f, 128f / 255f)
-		};
+		[SerializeField] ColorBlock m_Colors = new ColorBlock { highlightedColor = new Color(245f / 255f, 245f / 255f, 245f / 255f) };
 		[SerializeField] SpriteState m_SpriteState;
 
 		public bool interactable { get => m_Interactable; set => m_Interactable = value; }
@@ -95,11 +84,6 @@ namespace UnityEngine.UI
 				if (g != null && g.enabled && !g.interactable) return false;
 			}
 			return true;
-		}
-
-		public virtual void Select()
-		{
-			if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
 		}
 	}
 
