@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -10,7 +11,7 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		Game.Start(Environment.GetEnvironmentVariable("POL_SAVE_DIR") ?? "save");
-		Console.WriteLine("commands: tap NAME | key a|d|esc | wait SECONDS | show | quit");
+		Console.WriteLine("commands: tap NAME | key a|d|esc | aim X Y | wait SECONDS | show | quit");
 		string line;
 		while ((line = Console.ReadLine()) != null && Game.Command(line, Console.Out)) { }
 	}
@@ -42,13 +43,22 @@ public static class Game
 		case "quit":
 			return false;
 		case "wait":
-			EngineHost.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture), FrameTime);
+			EngineHost.Run(float.Parse(arg, CultureInfo.InvariantCulture), FrameTime);
 			break;
 		case "key":
 			KeyCode key = arg == "a" ? KeyCode.A : arg == "d" ? KeyCode.D : arg == "esc" ? KeyCode.Escape : KeyCode.None;
 			if (key == KeyCode.None) { output.WriteLine("unknown key: " + arg); break; }
 			EngineHost.PressKey(key);
 			EngineHost.Frame(FrameTime);
+			EngineHost.Frame(FrameTime);
+			break;
+		case "aim":
+			// the mouse held down at a screen point for a frame, released the next
+			string[] xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			Vector3 point = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0);
+			EngineHost.SetMouse(true, point);
+			EngineHost.Frame(FrameTime);
+			EngineHost.SetMouse(false, point);
 			EngineHost.Frame(FrameTime);
 			break;
 		case "tap":

@@ -308,7 +308,7 @@ public static partial class Prefabs
 	}
 
 	// stone positions: flat, with a climb after each trap so that a player who moves on leaves the trap's height;
-	// a puzzle holds its stone (the 7th); the turning level goes right, is turned back by a blocked stone and goes on above
+	// a puzzle holds its stone (the 7th), and the stones after it are out of a jump's reach: its portal leads there; the turning level goes right, is turned back by a blocked stone and goes on above
 	static GameObject LevelPrefab(string name)
 	{
 		string pieces = Pieces(name);
@@ -318,17 +318,17 @@ public static partial class Prefabs
 		road.maxDistanceToGoY = 2;
 		level.road = road;
 		level.gameObjectTransform = Build.Obj("objects", level.transform).transform;
-		bool turn = pieces == "direction";
+		bool turn = pieces == "direction", puzzle = pieces == "rotating" || pieces == "moving";
 		int count = pieces == "" ? 8 : turn ? 5 : 12;
 		List<POLStoneStep> steps = new List<POLStoneStep>();
 		float y = 0;
 		for (int i = 0; i < count; i++)
 		{
 			if (i == 5 && pieces != "") y += 1.5f;
-			Transform parent = i == 6 && (pieces == "rotating" || pieces == "moving") ? Build.Obj("Puzzle", road.transform).transform : road.transform;
+			Transform parent = i == 6 && puzzle ? Build.Obj("Puzzle", road.transform).transform : road.transform;
 			bool star = name == "c1_00" ? i % 2 == 1 : (name.Length * 7 + name[name.Length - 1] >> i & 1) == 0;
 			float bump = i == 8 && pieces == "arrowplacer" ? 1.5f : 0;
-			steps.Add(Stone(parent, "stone" + i, new Vector3(i * 2, y + bump, 0), i == count - 1 && !turn, star));
+			steps.Add(Stone(parent, "stone" + i, new Vector3(i * 2 + (puzzle && i > 6 ? 4 : 0), y + bump, 0), i == count - 1 && !turn, star));
 		}
 		if (turn) TurnBack(road, steps);
 		foreach (string piece in pieces.Split(' '))
@@ -465,9 +465,11 @@ public static partial class Prefabs
 				new POLSceneDialog_Dialog { title = "Goddess", content = "Find the light and it will show you the hidden stones." } }));
 			break;
 		case "slowdown":
+			// the bullet over the 5th stone slows the game as she nears it; thrown to the right, it breaks the crystal
 			POLMonsterBullet bullet = Piece<POLMonsterBullet>(objs, "MonsterBullet", Body(steps[4]) + new Vector3(0, 2, 0));
 			bullet.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
 			Trigger(bullet.gameObject, new Vector2(0.4f, 0.4f));
+			Crystal(objs, "Crystal", bullet.transform.localPosition + new Vector3(5, 0, 0));
 			break;
 		case "rotating":
 			RotatingPuzzle(level, steps);
@@ -481,8 +483,9 @@ public static partial class Prefabs
 			Trigger(react.gameObject, new Vector2(0.5f, 0.5f));
 			break;
 		case "dangers":
-			Piece<POLCrashingStone>(objs, "CrashingStone", Body(steps[6]));
-			Piece<POLStab>(objs, "Stab", Body(steps[7]));
+			// the crashing stone and the stab stand where she passes
+			Trigger(Piece<POLCrashingStone>(objs, "CrashingStone", Body(steps[6])).gameObject, new Vector2(0.6f, 0.6f));
+			Trigger(Piece<POLStab>(objs, "Stab", Body(steps[7])).gameObject, new Vector2(0.6f, 0.6f));
 			Piece<POLGameCountdownFire>(objs, "CountdownFire", Body(steps[8]));
 			POLGarg garg = Piece<POLGarg>(objs, "Garg", Body(steps[9]) + new Vector3(0, 2, 0));
 			garg.body = Build.Child<SpriteRenderer>(garg.transform, "body");
@@ -496,14 +499,17 @@ public static partial class Prefabs
 		}
 	}
 
-	// a portal puzzle holding the 7th stone: solved while the girl stands on it long enough, it opens its portal
+	// a portal puzzle holding the 7th stone: solved while the girl stands on it long enough, it opens its portal where she
+	// stands, to the 8th stone
 	static T Puzzle<T>(List<POLStoneStep> steps, out Transform stone) where T : MonoBehaviour
 	{
 		stone = steps[6].transform.parent;
 		T puzzle = stone.parent.gameObject.AddComponent<T>();
 		Build.Child<SpriteRenderer>(stone, "activeSign");
 		Transform effect = Build.Obj("portalEffect", puzzle.transform, typeof(ParticleSystem)).transform;
-		POLTriggerPortal portal = Piece<POLTriggerPortal>(puzzle.transform, "Portal", stone.localPosition + new Vector3(0, 2, 0));
+		POLTriggerPortal portal = Piece<POLTriggerPortal>(puzzle.transform, "Portal", stone.localPosition + new Vector3(0, 1, 0));
+		Trigger(portal.gameObject, new Vector2(1, 2));
+		portal.targetStep = steps[7];
 		effect.gameObject.SetActive(false);
 		portal.gameObject.SetActive(false);
 		if (puzzle is POLStoneRotatingPuzzle r) { r.portal = portal; r.portalEffect = effect; }
@@ -552,14 +558,17 @@ public static partial class Prefabs
 		boss.deadEffectPrefab = Get("Game/Effect").gameObject;
 		boss.gameObject.AddComponent<CircleCollider2D>().radius = 12;
 		boss.GetComponent<CircleCollider2D>().isTrigger = true;
-		for (int i = 0; i < 2; i++)
-		{
-			POLAttackableObject crystal = Piece<POLAttackableObject>(level.gameObjectTransform, "Crystal" + i, Body(steps[6 + i * 3]) + new Vector3(0, 1.5f, 0));
-			crystal.hpProgressBar = Build.Child<Slider>(crystal.transform, "hp");
-			crystal.focusingSprite = Build.Child<SpriteRenderer>(crystal.transform, "focus").transform;
-			crystal.deadEffectPrefab = Get("Game/Effect");
-			Trigger(crystal.gameObject, new Vector2(0.8f, 0.8f));
-		}
+		for (int i = 0; i < 2; i++) Crystal(level.gameObjectTransform, "Crystal" + i, Body(steps[6 + i * 3]) + new Vector3(0, 1.5f, 0));
+	}
+
+	static POLAttackableObject Crystal(Transform parent, string name, Vector3 pos)
+	{
+		POLAttackableObject crystal = Piece<POLAttackableObject>(parent, name, pos);
+		crystal.hpProgressBar = Build.Child<Slider>(crystal.transform, "hp");
+		crystal.focusingSprite = Build.Child<SpriteRenderer>(crystal.transform, "focus").transform;
+		crystal.deadEffectPrefab = Get("Game/Effect");
+		Trigger(crystal.gameObject, new Vector2(0.8f, 0.8f));
+		return crystal;
 	}
 
 	static GameObject Arrow()
@@ -618,8 +627,9 @@ public static partial class Prefabs
 
 	static GameObject BossBullet()
 	{
+		// the bullet steers itself (VTS_ChasingBullet moves its transform): its body only takes the launch
 		VTS_ChasingBullet b = Build.Obj("BossBullet").AddComponent<VTS_ChasingBullet>();
-		b.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
+		b.gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
 		Trigger(b.gameObject, new Vector2(0.4f, 0.4f));
 		return b.gameObject;
 	}

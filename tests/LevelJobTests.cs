@@ -115,6 +115,24 @@ public class LevelJobTests
 		Assert.Equal(1, GC.player.hurtTimes);
 		Assert.True(GC.player.isDead);
 		Assert.Contains("text numberLabel: Game over", Play.Show());
+
+		// Level14: the crashing stone on the 7th stone hurts, then the stab on the 8th
+		ToMap(() => FinishedUpTo(13));
+		Enter("Level14");
+		GC.player.ResetHPTo(60);
+		Steps(6);
+		Assert.Equal(1, GC.player.hurtTimes);
+		Play.Do("wait 1.5");
+		Steps(1);
+		Assert.Equal(2, GC.player.hurtTimes);
+		Assert.True(GC.player.isDead);
+
+		// Level20: the boss's chasing bullet reaches her, and once it is gone the boss fires again
+		ToMap(() => FinishedUpTo(19));
+		Enter("Level20");
+		Steps(4);
+		for (int i = 0; i < 60 && GC.player.hurtTimes < 2; i++) Play.Do("wait 0.5");
+		Assert.Equal(2, GC.player.hurtTimes);
 	}
 
 	[Fact]
@@ -167,11 +185,47 @@ public class LevelJobTests
 		Enter("Level10");
 		POLStoneRotatingPuzzle puzzle = Play.Find<POLStoneRotatingPuzzle>();
 		Steps(6);
+		POLStoneStep onPuzzle = GC.currentStep;
 		Assert.False(puzzle.portal.gameObject.activeSelf);
+		// no stone is in reach from the unsolved puzzle
+		Assert.Null(Lit);
+		Play.Do("tap MOON", "tap STAR", "wait 0.3");
+		Assert.Same(onPuzzle, GC.currentStep);
 		Play.Do("wait 4");
 		Assert.True(puzzle.isUnlocked);
 		Assert.True(puzzle.portal.gameObject.activeSelf);
+		// the open portal takes her to the stone beyond, and the level is won from there
+		Play.Do("wait 1.5");
+		Assert.Same(puzzle.portal.targetStep, GC.currentStep);
+		Assert.Equal(GC.player.GetStandPositionOn(puzzle.portal.targetStep), GC.player.transform.position);
 		Assert.False(GC.isGamePaused);
+		Steps();
+		Assert.True(GC.isGameFinished);
+		Assert.False(GC.player.isDead);
+	}
+
+	[Fact]
+	public void BulletThrownBack()
+	{
+		ToMap(() => FinishedUpTo(8));
+		Enter("Level9");
+		POLAttackableObject crystal = Play.Find<POLAttackableObject>();
+		// near the bullet the game slows; without an aim the cover goes by itself
+		Steps(4);
+		Assert.True(GC.isInBulletMode);
+		Assert.Equal(0.03f, Time.timeScale);
+		Play.Do("wait 4");
+		Assert.False(GC.isInBulletMode);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(crystal.isDead);
+		// played again, the bullet thrown toward the crystal breaks it
+		Play.Do("tap Pause", "tap Replay", "wait 2");
+		crystal = Play.Find<POLAttackableObject>();
+		Steps(4);
+		Vector3 at = GC.cam.WorldToScreenPoint(crystal.transform.position);
+		Play.Do("aim " + (int)at.x + " " + (int)at.y, "wait 1");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(crystal.isDead);
 	}
 
 	[Fact]

@@ -2,10 +2,10 @@ using UnityEngine;
 
 public static class ROMathHelper {
 
-	// the named side of the object is turned toward the target
+	// the named side of the object is turned away from the target (DOWN: its up side points at the target)
 	public enum FacingDirection {
-		UP = 90,
-		DOWN = 270
+		UP = 270,
+		DOWN = 90
 	}
 
 	public static Quaternion FaceObject(Vector2 from, Vector2 to, FacingDirection facing) {
