@@ -122,6 +122,7 @@ public class LevelJobTests
 		GC.player.ResetHPTo(60);
 		Steps(6);
 		Assert.Equal(1, GC.player.hurtTimes);
+		Play.Find<POLCrashingStone>().gameObject.SetActive(false);
 		Play.Do("wait 1.5");
 		Steps(1);
 		Assert.Equal(2, GC.player.hurtTimes);
