@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
+using I2.Loc;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.Events;
@@ -57,8 +58,7 @@ public static partial class Scenes
 		c.enterButton.gameObject.AddComponent<CanvasGroup>().blocksRaycasts = false;
 
 		c.skillPage = SkillPage(canvas, c);
-		Transform skillList = SkillListPage(canvas, c);
-		Build.Button(c.skillButton.transform, "SkillListButton", () => c.SetCurrentPageWithAnimation(skillList.GetComponent<CanvasGroup>()));
+		SkillListPage(canvas, c);
 		c.settingsPage = SettingsPage(canvas, c);
 		c.characterPage = CharacterPage(canvas, c);
 		c.itemPage = ItemPage(canvas, c);
@@ -162,8 +162,8 @@ public static partial class Scenes
 		return t;
 	}
 
-	// The older skill page (POLSkillPageController), opened from the skills button's "SkillListButton".
-	static Transform SkillListPage(Transform parent, POLMapUIController c)
+	// The older skill page (POLSkillPageController): placed in the scene, and nothing opens it.
+	static void SkillListPage(Transform parent, POLMapUIController c)
 	{
 		POLSkillPageController p = Page<POLSkillPageController>(parent, "SkillListPage");
 		Back(p, c);
@@ -181,7 +181,6 @@ public static partial class Scenes
 				if (p.firstButton == null) p.firstButton = b;
 			}
 		Build.Fill(p);
-		return p.transform;
 	}
 
 	static Transform SettingsPage(Transform parent, POLMapUIController c)
@@ -197,6 +196,14 @@ public static partial class Scenes
 		Build.Button(p.transform, "CreditsButton", p.CreditsButtonTapped);
 		Build.Button(p.transform, "RestoreButton", p.RestorePurchaseButtonTapped);
 		Build.Fill(p);
+		// I2's language dropdown on the same object: its options are the languages, a choice becomes the current one
+		foreach (string language in LocalizationManager.GetAllLanguages()) p.languageDropdown.options.Add(new Dropdown.OptionData(language));
+		p.languageDropdown.onValueChanged.AddListener(v =>
+		{
+			LocalizationManager.CurrentLanguage = p.languageDropdown.options[v].text;
+			p.LanguageChanged();
+		});
+		p.languageDropdown.RefreshShownValue();
 		return p.transform;
 	}
 

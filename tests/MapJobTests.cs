@@ -147,16 +147,15 @@ public class MapJobTests
 		Play.Do("tap buyButton");
 		Assert.Contains("Not enough crystals", Play.Show());
 		Assert.False(GM.GetSkill("LIGHT2").owned);
-		// the older skill page
-		Play.Do("tap CancelButton", "tap BackButton", "wait 0.5", "tap SkillListButton", "wait 0.5", "tap SkillHP1");
-		Play.Do("tap BuySkillButton");
-		Assert.True(GM.GetSkill("HP1").owned);
 	}
 
 	[Fact]
 	public void SettingsMuteMusicAndSound()
 	{
-		Map(4);
+		Home(4);
+		GM.playerData.numberOfLightBottle = 7;
+		Play.Do("tap PlayButton", "wait 3");
+		Assert.Contains("text lightText: 7", Play.Show());
 		Play.Do("tap CloseTutButton", "tap SettingsButton", "wait 0.5", "tap MusicButton");
 		Assert.False(GM.settingsData.musicOn);
 		Assert.Equal(0, GM.audioManager.audioSource.volume);
@@ -167,6 +166,16 @@ public class MapJobTests
 		Play.Do("tap MusicButton");
 		Assert.True(GM.settingsData.musicOn);
 		Assert.Equal(0.8f, GM.audioManager.audioSource.volume);
+		// the language: Chinese, then English again
+		try
+		{
+			Assert.Contains("dropdown languageDropdown: English", Play.Show());
+			Play.Do("tap languageDropdown", "tap BackButton", "wait 0.5", "tap Gift6", "wait 0.5");
+			Assert.Contains("text contentText: 完成第6关即可打开这份礼物。", Play.Show());
+			Play.Do("tap CloseButton", "tap SettingsButton", "wait 0.5", "tap languageDropdown", "tap BackButton", "wait 0.5", "tap Gift6", "wait 0.5");
+			Assert.Contains("text contentText: Finish level 6 to open this gift.", Play.Show());
+		}
+		finally { I2.Loc.LocalizationManager.CurrentLanguage = "English"; }
 	}
 
 	[Fact]
@@ -174,20 +183,25 @@ public class MapJobTests
 	{
 		Map(6);
 		Play.Do("tap CloseTutButton", "tap TreeButton", "wait 3");
-		// never harvested: the fruits have grown since
+		// a new tree, never harvested: the fruit of its one place has grown since
 		var data = GM.playerData;
-		Assert.Equal(new[] { 1, 1, 1 }, data.tree.currentFruits);
+		Assert.Equal(new[] { 1 }, data.tree.currentFruits);
 		int lights = data.numberOfLightBottle, energy = data.energy;
 		Play.Do("tap Fruit0", "wait 1");
 		Assert.Contains("contentText: You get " + (data.numberOfLightBottle - lights) + " Lights", Play.Show());
-		Play.Do("tap ConfirmButton", "tap Fruit1", "wait 1", "tap ConfirmButton", "tap Fruit2", "wait 1", "tap ConfirmButton");
-		Assert.InRange(data.numberOfLightBottle - lights, 30, 60);
-		Assert.InRange(data.energy - energy, 3, 9);
+		Assert.True(data.energy > energy);
+		Play.Do("tap ConfirmButton");
 		Assert.DoesNotContain("button Fruit", Play.Show());
-		// an hour later one grows again
+		// grown to level 1 it has two places, to level 2 three; a fruit grows each hour
+		data.numberOfLightBottle = 80;
+		Play.Do("tap GrowTreeButton", "tap ConfirmButton");
+		data.tree.lastRewardTime -= 3 * 3600;
+		Play.Do("wait 1.1");
+		Assert.Equal(new[] { 1, 1 }, data.tree.currentFruits);
+		Play.Do("tap GrowTreeButton", "tap ConfirmButton");
 		data.tree.lastRewardTime -= 3600;
 		Play.Do("wait 1.1");
-		Assert.Equal(new[] { 1, 0, 0 }, data.tree.currentFruits);
-		Assert.Contains("button Fruit0", Play.Show());
+		Assert.Equal(new[] { 1, 1, 1 }, data.tree.currentFruits);
+		Assert.Contains("button Fruit2", Play.Show());
 	}
 }

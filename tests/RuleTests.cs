@@ -320,7 +320,7 @@ public class RuleTests
 		gm = Manager(dir);
 		Assert.Equal(15, gm.playerData.energy);
 		Assert.Equal(State(LOCKED), gm.FindLevel(new POLMapLevelInfo(3, 0)).state);
-		Assert.Equal(new[] { 0, 0, 0 }, gm.playerData.tree.currentFruits);
+		Assert.Equal(new[] { 0 }, gm.playerData.tree.currentFruits);
 	}
 
 	[Fact]

@@ -136,7 +136,8 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage => SystemLanguage.English;
 		public static int targetFrameRate { get; set; } = -1;
 		public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
-		public static void OpenURL(string url) { }
+		// the browser's stand-in: says which page would open
+		public static void OpenURL(string url) => Console.WriteLine("open URL " + url);
 	}
 
 	public static class Screen

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
 
 	[Serializable]
 	public abstract class UnityEventBase
@@ -32,6 +33,15 @@ namespace UnityEngine.Events
 		public void Invoke()
 		{
 			foreach (Delegate d in calls.ToArray()) ((UnityAction)d)();
+		}
+	}
+
+	public class UnityEvent<T0> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0> call) => calls.Add(call);
+		public void Invoke(T0 arg0)
+		{
+			foreach (Delegate d in calls.ToArray()) ((UnityAction<T0>)d)(arg0);
 		}
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.UI (Unity UI): the UI components hold their state and draw nothing; Canvas and CanvasGroup too.
 using System;
+using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine
@@ -104,9 +105,30 @@ namespace UnityEngine.UI
 
 	public class Dropdown : Selectable
 	{
+		public class OptionData
+		{
+			public string text;
+			public OptionData(string text) { this.text = text; }
+		}
+		public class DropdownEvent : UnityEvent<int> { }
+
 		[SerializeField] int m_Value;
-		public int value { get => m_Value; set => m_Value = value; }
-		public void RefreshShownValue() { }
+		public List<OptionData> options = new List<OptionData>();
+		public DropdownEvent onValueChanged = new DropdownEvent();
+		// the option the closed dropdown shows
+		internal string shownText = "";
+		public int value
+		{
+			get => m_Value;
+			set
+			{
+				if (m_Value == value) return;
+				m_Value = value;
+				RefreshShownValue();
+				onValueChanged.Invoke(value);
+			}
+		}
+		public void RefreshShownValue() => shownText = m_Value >= 0 && m_Value < options.Count ? options[m_Value].text : "";
 	}
 
 	[RequireComponent(typeof(RectTransform))]

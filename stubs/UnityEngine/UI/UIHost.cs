@@ -11,7 +11,7 @@ namespace UnityEngine.UI
 		{
 			EventSystem es = EventSystem.current;
 			if (es == null || go == null || !go.activeInHierarchy || Blocked(go)) return false;
-			GameObject target = UsableButton(go) != null ? go : PointerTarget(go);
+			GameObject target = UsableButton(go) != null || UsableDropdown(go) != null ? go : PointerTarget(go);
 			if (target == null) return false;
 			Selectable s = target.GetComponentInParent<Selectable>();
 			if (es.currentSelectedGameObject != (s != null ? s.gameObject : null)) es.SetSelectedGameObject(null);
@@ -22,13 +22,16 @@ namespace UnityEngine.UI
 			foreach (var h in Handlers(target).OfType<IPointerUpHandler>().ToList()) h.OnPointerUp(data);
 			foreach (var h in Handlers(target).OfType<IPointerClickHandler>().ToList()) h.OnPointerClick(data);
 			if (b != null) b.onClick.Invoke();
+			// a dropdown opened and its next option chosen
+			Dropdown d = UsableDropdown(target);
+			if (d != null && d.options.Count > 0) d.value = (d.value + 1) % d.options.Count;
 			return true;
 		}
 
 		public static GameObject FindTappable(string name)
 		{
 			return EngineHost.AllObjects().Where(go => go.name == name && go.activeInHierarchy && !Blocked(go)
-				&& (UsableButton(go) != null || PointerTarget(go) != null)).LastOrDefault();
+				&& (UsableButton(go) != null || UsableDropdown(go) != null || PointerTarget(go) != null)).LastOrDefault();
 		}
 
 		public static IEnumerable<string> Describe()
@@ -41,6 +44,7 @@ namespace UnityEngine.UI
 					yield return "text " + go.name + ": " + t.text.Replace("\n", " ");
 				if (Blocked(go)) continue;
 				if (UsableButton(go) != null) yield return "button " + go.name;
+				else if (UsableDropdown(go) != null) yield return "dropdown " + go.name + ": " + go.GetComponent<Dropdown>().shownText;
 				else if (PointerTarget(go) != null) yield return "[" + go.name + "]";
 			}
 		}
@@ -71,6 +75,12 @@ namespace UnityEngine.UI
 		{
 			Button b = go.GetComponent<Button>();
 			return b != null && b.isActiveAndEnabled && b.IsInteractable() ? b : null;
+		}
+
+		static Dropdown UsableDropdown(GameObject go)
+		{
+			Dropdown d = go.GetComponent<Dropdown>();
+			return d != null && d.isActiveAndEnabled && d.IsInteractable() ? d : null;
 		}
 
 		static IEnumerable<IEventSystemHandler> Handlers(GameObject go) => go.GetComponents<Component>()

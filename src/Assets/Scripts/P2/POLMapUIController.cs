@@ -771,6 +771,7 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 	{
 		NotificationCenter.DefaultCenter.AddObserver(this, "CoinsNumberChanged");
 		NotificationCenter.DefaultCenter.AddObserver(this, "EnergyTimeChanged");
+		CoinsNumberChanged();
 		PersistentSingleton<POLGameManager>.Instance.continueLosingTimes = 0;
 
 		RefreshSubscribeStatus();
