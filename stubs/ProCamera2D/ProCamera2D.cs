@@ -1,4 +1,4 @@
-// Stand-in for ProCamera2D (Luis Pedro Fonseca camera plug-in): the camera follows its targets (set by the scene) with the offset and follow flags the game sets, kept under the top boundary; a shake only records its preset.
+// Stand-in for ProCamera2D (Luis Pedro Fonseca camera plug-in): the camera follows its targets (set by the scene) with the offset and follow flags the game sets, kept under the top boundary; a shake does nothing.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -28,8 +28,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
 	public class ProCamera2DShake : MonoBehaviour
 	{
-		public string LastPresetName { get; private set; }
-
-		public void ShakeUsingPreset(string presetName) { LastPresetName = presetName; }
+		public void ShakeUsingPreset(string presetName) { }
 	}
 }

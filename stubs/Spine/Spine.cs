@@ -1,4 +1,4 @@
-// Stand-in for Spine runtime (Esoteric Software skeletal animation): a skeleton alpha and skin and per-track current animations timed by the frame loop; nothing is drawn.
+// Stand-in for Spine runtime (Esoteric Software skeletal animation): a skeleton alpha and per-track current animations timed by the frame loop; nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,9 +7,8 @@ namespace Spine
 	public class Skeleton
 	{
 		public float a = 1;
-		public string skinName;
 
-		public void SetSkin(string skinName) { this.skinName = skinName; }
+		public void SetSkin(string skinName) { }
 		public void SetToSetupPose() { }
 	}
 

@@ -89,14 +89,13 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WWW : IDisposable
+	public sealed class WWW
 	{
 		readonly string url;
 		Texture2D tex;
 		public WWW(string url) { this.url = url; }
 		public bool isDone => true;
 		public Texture2D texture => tex ??= new Texture2D(256, 256) { name = url };
-		public void Dispose() { }
 	}
 
 	public static class PlayerPrefs

@@ -28,7 +28,6 @@ namespace UnityEngine
 		static string persistentDataPath = System.IO.Path.Combine(System.IO.Directory.GetCurrentDirectory(), "save");
 
 		public static string ActiveSceneName { get; private set; } = "";
-		public static event Action<string> SceneLoaded;
 		public static string PersistentDataPath { get => persistentDataPath; set { persistentDataPath = value; PlayerPrefs.DropCache(); } }
 
 		public static void Reset()
@@ -36,7 +35,7 @@ namespace UnityEngine
 			foreach (GameObject go in AllObjects()) if (go.transform.parentT == null) DestroyNow(go);
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); scenes.Clear();
 			prefabBuilders.Clear(); prefabs.Clear(); pendingLoads.Clear(); loadedScenes.Clear();
-			building = null; prefabDepth = 0; cloning = 0; ActiveSceneName = ""; SceneLoaded = null;
+			building = null; prefabDepth = 0; cloning = 0; ActiveSceneName = "";
 			Time.Reset(); Input.Clear(); PlayerPrefs.DropCache(); Resources.cache.Clear();
 			DG.Tweening.DOTween.HostReset();
 		}
@@ -253,7 +252,6 @@ namespace UnityEngine
 			foreach (GameObject go in list) go.deferred = building != null;
 			if (building != null) { building.AddRange(list); return; }
 			foreach (GameObject go in list) foreach (Component c in go.comps.ToArray()) c.Sync();
-			SceneLoaded?.Invoke(name);
 		}
 	}
 

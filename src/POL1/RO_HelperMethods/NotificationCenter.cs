@@ -17,66 +17,54 @@ public class NotificationCenter {
 	}
 
 	public class Notification {
-		public Component sender;
 		public string name;
 		public Hashtable data;
 
-		public Notification(Component aSender, string aName, Hashtable aData) {
-			sender = aSender;
+		public Notification(string aName, Hashtable aData) {
 			name = aName;
 			data = aData;
 		}
 	}
 
-	class Observer {
-		public Component observer;
-		public object sender;
-	}
+	Dictionary<string, List<Component>> notifications = new Dictionary<string, List<Component>>();
 
-	Dictionary<string, List<Observer>> notifications = new Dictionary<string, List<Observer>>();
-
-	// observer's method named aName is called on each such notification (only from aSender when one is given)
-	public void AddObserver(Component observer, string aName, object aSender = null) {
+	// observer's method named aName is called on each such notification
+	public void AddObserver(Component observer, string aName) {
 		if (!notifications.ContainsKey(aName)) {
-			notifications[aName] = new List<Observer>();
+			notifications[aName] = new List<Component>();
 		}
-		RemoveObserver(observer, aName);
-		notifications[aName].Add(new Observer() { observer = observer, sender = aSender });
-	}
-
-	public void RemoveObserver(Component observer, string aName) {
-		if (notifications.ContainsKey(aName)) {
-			notifications[aName].RemoveAll(o => o.observer == observer);
+		if (!notifications[aName].Contains(observer)) {
+			notifications[aName].Add(observer);
 		}
 	}
 
 	public void PostNotification(Component aSender, string aName, Hashtable aData = null) {
-		PostNotification(new Notification(aSender, aName, aData));
+		PostNotification(new Notification(aName, aData));
 	}
 
 	// the object travels in data["object"]
 	public void PostNotificationWithObject(Component aSender, string aName, object anObject) {
 		Hashtable data = new Hashtable();
 		data["object"] = anObject;
-		PostNotification(new Notification(aSender, aName, data));
+		PostNotification(new Notification(aName, data));
 	}
 
 	void PostNotification(Notification aNotification) {
-		List<Observer> observers;
+		List<Component> observers;
 		if (!notifications.TryGetValue(aNotification.name, out observers)) {
 			return;
 		}
-		observers.RemoveAll(o => o.observer == null);
-		foreach (Observer o in observers.ToArray()) {
-			if (o.observer == null || (o.sender != null && o.sender != (object)aNotification.sender)) {
+		observers.RemoveAll(o => o == null);
+		foreach (Component o in observers.ToArray()) {
+			if (o == null) {
 				continue;
 			}
-			MethodInfo method = o.observer.GetType().GetMethod(aNotification.name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			MethodInfo method = o.GetType().GetMethod(aNotification.name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (method == null) {
 				continue;
 			}
 			try {
-				method.Invoke(o.observer, method.GetParameters().Length == 1 ? new object[] { aNotification } : null);
+				method.Invoke(o, method.GetParameters().Length == 1 ? new object[] { aNotification } : null);
 			}
 			catch (TargetInvocationException e) {
 				Debug.LogError(e.InnerException);

@@ -156,34 +156,6 @@ namespace GameDataEditor
 			return clone;
 		}
 
-		public void Reset_index()
-		{
-			GDEDataManager.ResetToDefault( _key, indexKey );
-			Dictionary<string, object> dict;
-			GDEDataManager.Get( _key, out dict );
-			dict.TryGetInt( indexKey, out _index );
-		}
-		public void Reset_state()
-		{
-			GDEDataManager.ResetToDefault( _key, stateKey );
-			Dictionary<string, object> dict;
-			GDEDataManager.Get( _key, out dict );
-			dict.TryGetInt( stateKey, out _state );
-		}
-		public void Reset_bestStep()
-		{
-			GDEDataManager.ResetToDefault( _key, bestStepKey );
-			Dictionary<string, object> dict;
-			GDEDataManager.Get( _key, out dict );
-			dict.TryGetInt( bestStepKey, out _bestStep );
-		}
-		public void Reset_lastStep()
-		{
-			GDEDataManager.ResetToDefault( _key, lastStepKey );
-			Dictionary<string, object> dict;
-			GDEDataManager.Get( _key, out dict );
-			dict.TryGetInt( lastStepKey, out _lastStep );
-		}
 		public void ResetAll()
 		{
 			GDEDataManager.ResetToDefault( _key, indexKey );

@@ -114,20 +114,6 @@ namespace GameDataEditor
 			return clone;
 		}
 
-		public void Reset_id()
-		{
-			GDEDataManager.ResetToDefault( _key, idKey );
-			Dictionary<string, object> dict;
-			GDEDataManager.Get( _key, out dict );
-			dict.TryGetString( idKey, out _id );
-		}
-		public void Reset_state()
-		{
-			GDEDataManager.ResetToDefault( _key, stateKey );
-			Dictionary<string, object> dict;
-			GDEDataManager.Get( _key, out dict );
-			dict.TryGetString( stateKey, out _state );
-		}
 		public void ResetAll()
 		{
 			GDEDataManager.ResetToDefault( _key, idKey );

@@ -114,20 +114,6 @@ namespace GameDataEditor
 			return clone;
 		}
 
-		public void Reset_levelIndex()
-		{
-			GDEDataManager.ResetToDefault( _key, levelIndexKey );
-			Dictionary<string, object> dict;
-			GDEDataManager.Get( _key, out dict );
-			dict.TryGetInt( levelIndexKey, out _levelIndex );
-		}
-		public void Reset_state()
-		{
-			GDEDataManager.ResetToDefault( _key, stateKey );
-			Dictionary<string, object> dict;
-			GDEDataManager.Get( _key, out dict );
-			dict.TryGetInt( stateKey, out _state );
-		}
 		public void ResetAll()
 		{
 			GDEDataManager.ResetToDefault( _key, levelIndexKey );

@@ -177,41 +177,6 @@ namespace GameDataEditor
 			return clone;
 		}
 
-		public void Reset_owned()
-		{
-			GDEDataManager.ResetToDefault( _key, ownedKey );
-			Dictionary<string, object> dict;
-			GDEDataManager.Get( _key, out dict );
-			dict.TryGetBool( ownedKey, out _owned );
-		}
-		public void Reset_name()
-		{
-			GDEDataManager.ResetToDefault( _key, nameKey );
-			Dictionary<string, object> dict;
-			GDEDataManager.Get( _key, out dict );
-			dict.TryGetString( nameKey, out _name );
-		}
-		public void Reset_des()
-		{
-			GDEDataManager.ResetToDefault( _key, desKey );
-			Dictionary<string, object> dict;
-			GDEDataManager.Get( _key, out dict );
-			dict.TryGetString( desKey, out _des );
-		}
-		public void Reset_price()
-		{
-			GDEDataManager.ResetToDefault( _key, priceKey );
-			Dictionary<string, object> dict;
-			GDEDataManager.Get( _key, out dict );
-			dict.TryGetInt( priceKey, out _price );
-		}
-		public void Reset_isNew()
-		{
-			GDEDataManager.ResetToDefault( _key, isNewKey );
-			Dictionary<string, object> dict;
-			GDEDataManager.Get( _key, out dict );
-			dict.TryGetBool( isNewKey, out _isNew );
-		}
 		public void ResetAll()
 		{
 			GDEDataManager.ResetToDefault( _key, ownedKey );

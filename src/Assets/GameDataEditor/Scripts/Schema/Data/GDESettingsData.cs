@@ -114,20 +114,6 @@ namespace GameDataEditor
 			return clone;
 		}
 
-		public void Reset_musicOn()
-		{
-			GDEDataManager.ResetToDefault( _key, musicOnKey );
-			Dictionary<string, object> dict;
-			GDEDataManager.Get( _key, out dict );
-			dict.TryGetBool( musicOnKey, out _musicOn );
-		}
-		public void Reset_soundOn()
-		{
-			GDEDataManager.ResetToDefault( _key, soundOnKey );
-			Dictionary<string, object> dict;
-			GDEDataManager.Get( _key, out dict );
-			dict.TryGetBool( soundOnKey, out _soundOn );
-		}
 		public void ResetAll()
 		{
 			GDEDataManager.ResetToDefault( _key, musicOnKey );

@@ -146,34 +146,6 @@ namespace GameDataEditor
 			return clone;
 		}
 
-		public void Reset_level()
-		{
-			GDEDataManager.ResetToDefault( _key, levelKey );
-			Dictionary<string, object> dict;
-			GDEDataManager.Get( _key, out dict );
-			dict.TryGetInt( levelKey, out _level );
-		}
-		public void Reset_currentGrowNum()
-		{
-			GDEDataManager.ResetToDefault( _key, currentGrowNumKey );
-			Dictionary<string, object> dict;
-			GDEDataManager.Get( _key, out dict );
-			dict.TryGetInt( currentGrowNumKey, out _currentGrowNum );
-		}
-		public void Reset_lastRewardTime()
-		{
-			GDEDataManager.ResetToDefault( _key, lastRewardTimeKey );
-			Dictionary<string, object> dict;
-			GDEDataManager.Get( _key, out dict );
-			dict.TryGetInt( lastRewardTimeKey, out _lastRewardTime );
-		}
-		public void Reset_currentFruits()
-		{
-			GDEDataManager.ResetToDefault( _key, currentFruitsKey );
-			Dictionary<string, object> dict;
-			GDEDataManager.Get( _key, out dict );
-			dict.TryGetIntList( currentFruitsKey, out currentFruits );
-		}
 		public void ResetAll()
 		{
 			GDEDataManager.ResetToDefault( _key, levelKey );
