@@ -308,7 +308,8 @@ public static partial class Prefabs
 	}
 
 	// stone positions: flat, with a climb after each trap so that a player who moves on leaves the trap's height;
-	// a puzzle holds its stone (the 7th), and the stones after it are out of a jump's reach: its portal leads there; the turning level goes right, is turned back by a blocked stone and goes on above
+	// a puzzle holds its stone (the 7th), and the stones after it are out of a jump's reach: its portal leads there;
+	// the turning level goes right, is turned back by a blocked stone and goes on above
 	static GameObject LevelPrefab(string name)
 	{
 		string pieces = Pieces(name);
