@@ -77,7 +77,13 @@ public class LevelJobTests
 		Assert.Equal(3, Level(0).starNum);
 		Assert.Equal(lights + 5, GM.playerData.numberOfLightBottle);
 		Assert.Equal(crystals + 1, GM.playerData.currency2);
-		Play.Do("tap OK", "tap Next", "wait 4");
+		// the popout placed in the scene closes again when shown again
+		POLPopoutController pass = GC.uiController.firstTimePassPop;
+		Play.Do("tap OK");
+		pass.Show();
+		Play.Do("tap OK");
+		Assert.False(pass.gameObject.activeSelf);
+		Play.Do("tap Next", "wait 4");
 		Assert.Equal("POLMap", EngineHost.ActiveSceneName);
 		Assert.Equal(State(FINISHED), Level(0).state);
 		Assert.Equal(State(UNLOCKED), Level(1).state);

@@ -125,6 +125,14 @@ public class MapJobTests
 		Play.Do("tap Chapter1", "wait 1");
 		Assert.Contains("mapTitle: Moon Forest", Play.Show());
 		Assert.Equal(0, FirstLevelRoot());
+		// a story with no text ends by itself too
+		int ended = 0;
+		var onEnd = new UnityEngine.Events.UnityEvent();
+		onEnd.AddListener(() => ended++);
+		POLSpeechScene.ShowSpeechSceneWithImage(new System.Collections.Generic.List<string>(), "/story.png", onEnd);
+		Play.Do("wait 3.5");
+		Assert.Equal(1, ended);
+		Assert.Null(Play.Find<POLSpeechScene>());
 	}
 
 	[Fact]
@@ -203,5 +211,16 @@ public class MapJobTests
 		Play.Do("wait 1.1");
 		Assert.Equal(new[] { 1, 1, 1 }, data.tree.currentFruits);
 		Assert.Contains("button Fruit2", Play.Show());
+		// a larger touch area for a button with no sprite; a press dragged off it is no tap
+		GameObject info = UnityEngine.UI.UIHost.FindTappable("InfoButton");
+		info.AddComponent<ROButtonExtendTouch>();
+		Play.Do("wait 0.1");
+		POLCustomButton touch = info.GetComponentInChildren<POLCustomButton>();
+		touch.OnPointerDown(null);
+		touch.OnPointerExit(null);
+		touch.OnPointerUp(null);
+		Assert.DoesNotContain("button InfoCloseButton", Play.Show());
+		Play.Do("tap InfoButton");
+		Assert.Contains("button InfoCloseButton", Play.Show());
 	}
 }

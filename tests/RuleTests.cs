@@ -321,6 +321,12 @@ public class RuleTests
 		Assert.Equal(15, gm.playerData.energy);
 		Assert.Equal(State(LOCKED), gm.FindLevel(new POLMapLevelInfo(3, 0)).state);
 		Assert.Equal(new[] { 0 }, gm.playerData.tree.currentFruits);
+		// a record saved without its lists clones
+		GDEPlayerDataData other = new GDEPlayerDataData("otherPlayer");
+		other.lastOpenLevel = gm.playerData.lastOpenLevel;
+		other.tree = gm.playerData.tree;
+		Assert.Null(other.ShallowClone().levels);
+		Assert.Empty(other.DeepClone().levels);
 	}
 
 	[Fact]

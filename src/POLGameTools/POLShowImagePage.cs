@@ -39,6 +39,11 @@ public class POLShowImagePage : MonoBehaviour {
 			WWW www = new WWW (path);
 			yield return www;
 			Texture2D texture = www.texture;
+			www.Dispose();
+			if (loadedSprite) {
+				Destroy (loadedSprite.texture);
+				Destroy (loadedSprite);
+			}
 			loadedSprite = Sprite.Create(texture, new Rect(0, 0,texture.width, texture.height), Vector2.zero);
 			if(type==0) {
 				bg.sprite = loadedSprite;
@@ -59,6 +64,7 @@ public class POLShowImagePage : MonoBehaviour {
 		yield return new WaitForSeconds (0.8f);
 		if (loadedSprite && loadedSprite.texture) {
 			Destroy (loadedSprite.texture);
+			Destroy (loadedSprite);
 		}
 		gameObject.SetActive (false);
 	}

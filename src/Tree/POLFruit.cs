@@ -13,6 +13,7 @@ public class POLFruit : MonoBehaviour
 	public void SetState(bool av)
 	{
 		GetComponentInChildren<Button>().transition = Selectable.Transition.ColorTint;
+		GetComponentInChildren<Button>().onClick.RemoveListener(OpenFruit);
 		GetComponentInChildren<Button>().onClick.AddListener(OpenFruit);
 
 		isAvailable = av;
@@ -37,6 +38,7 @@ public class POLFruit : MonoBehaviour
 		lightBubble = transform.GetChild(0).GetComponent<Image>();
 		body = transform.GetChild(1).GetComponent<Image>();
 
+		lightBubble.transform.DOKill();
 		lightBubble.transform.DOScale(1.1f, 1).SetLoops(-1, LoopType.Yoyo);
 		body.transform.localScale = Vector3.zero;
 

@@ -46,7 +46,7 @@ public class POLSkillPageController : MonoBehaviour {
 		if (skillData != null) {
 			if(skillData.owned) {
 				skillTitleText.text = skillData.name;
-				skillDesText.text = skillData.name;
+				skillDesText.text = POLGameManager.GetTranslation(skillData.des);
 				buySkillButton.gameObject.SetActive(false);
 				ownText.gameObject.SetActive(true);
 			}else {
@@ -57,7 +57,7 @@ public class POLSkillPageController : MonoBehaviour {
 					buySkillButton.gameObject.SetActive(false);
 				}else {
 					skillTitleText.text = skillData.name;
-					skillDesText.text = skillData.name;
+					skillDesText.text = POLGameManager.GetTranslation(skillData.des);
 					ownText.gameObject.SetActive(false);
 					buySkillButton.gameObject.SetActive(true);
 				}

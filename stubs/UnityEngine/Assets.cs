@@ -96,6 +96,7 @@ namespace UnityEngine
 		public WWW(string url) { this.url = url; }
 		public bool isDone => true;
 		public Texture2D texture => tex ??= new Texture2D(256, 256) { name = url };
+		public void Dispose() => tex = null;
 	}
 
 	public static class PlayerPrefs

@@ -540,7 +540,7 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 						
 						playerData.energy = playerData.energy + num2Add;
 						playerData.energy = Mathf.Min(playerData.energy, maxNum);
-						PlayerPrefs.SetInt (resetTimeString, timeToday);
+						PlayerPrefs.SetInt (resetTimeString, lastRestTime + num2Add * timeToRecoverEnergy);
 						returnValue = true;
 					}
 				}
@@ -1448,6 +1448,7 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 		lv4.lastStep = 0;
 		playerData.challengeLevels.Add(lv4);
 		
+		playerData.Set_challengeLevels();
 	}
 	
 	public void AddChrisGifts() {

@@ -82,6 +82,7 @@ public class POLPopoutController : MonoBehaviour {
 
 	public void Show() {
 		gameObject.SetActive(true);
+		_isDoingAction = false;
 		isShowingPopout = true;
 		if (alertType == PopoutWindowAlertType.MessageDismissWithDelay) {
 			StartCoroutine(IEDismissWithDelay());

@@ -31,6 +31,7 @@ public class POLSpeechScene : MonoBehaviour {
 		WWW www = new WWW("file://" + Application.streamingAssetsPath + imagePath);
 		yield return www;
 		Texture2D texture = www.texture;
+		www.Dispose();
 		image.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 	}
 
@@ -49,7 +50,7 @@ public class POLSpeechScene : MonoBehaviour {
 		if (index < texts.Count) {
 			speechText.text = texts[index];
 		}
-		else if (index == texts.Count) {
+		else if (index == Mathf.Max(texts.Count, 1)) {
 			if (onEnd != null) {
 				onEnd.Invoke();
 			}

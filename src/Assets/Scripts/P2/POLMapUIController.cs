@@ -1547,6 +1547,7 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 				{
 					if (b == POLPopoutController.PopoutWindowAlertActionType.OnCancel)
 					{
+						isEnteringLevel = false;
 						return;
 					}
 					else
@@ -1557,6 +1558,7 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 					}
 					else if (b == POLPopoutController.PopoutWindowAlertActionType.OnClose)
 					{
+						isEnteringLevel = false;
 						return;
 					}
 				}, string.Empty);
@@ -1943,6 +1945,7 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 			yield return StartCoroutine(new WWWRequest(www));
 
 			Texture2D texture = www.texture;
+			www.Dispose();
 			Rect rec = new Rect(0, 0, texture.width, texture.height);
 			Sprite sprite1 = Sprite.Create(texture, rec, new Vector2(0, 0));
 
@@ -1953,6 +1956,7 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 			selectMapLayer.GetComponent<CanvasGroup>().alpha = 1;
 
 			Texture2D texture2 = www2.texture;
+			www2.Dispose();
 			Rect rec2 = new Rect(0, 0, texture2.width, texture2.height);
 			Sprite sprite2 = Sprite.Create(texture2, rec2, new Vector2(0, 0));
 

@@ -409,7 +409,7 @@ public class POLUIController : MonoBehaviour
 		gameLayer.gameObject.GetComponent<CanvasGroup>().interactable = false;
 		gameLayer.gameObject.GetComponent<CanvasGroup>().blocksRaycasts = false;
 		gameLayer.gameObject.GetComponent<CanvasGroup>().DOFade(0f, 1f).OnComplete(delegate {
-			gameLayer.gameObject.SetActive(true);		
+			gameLayer.gameObject.SetActive(false);		
 		});
 	}
 
@@ -423,7 +423,7 @@ public class POLUIController : MonoBehaviour
 		dialogLayer.gameObject.GetComponent<CanvasGroup>().blocksRaycasts = false;
 		dialogLayer.gameObject.GetComponent<CanvasGroup>().interactable = false;
 		dialogLayer.gameObject.GetComponent<CanvasGroup>().DOFade(0f, 1f).OnComplete(delegate {
-			dialogLayer.gameObject.SetActive(true);		
+			dialogLayer.gameObject.SetActive(false);		
 		});
 	}
 

@@ -259,7 +259,7 @@ namespace GameDataEditor
 			clone.currency2 = currency2;
 			clone.imagePath = imagePath;
 			clone.iapID = iapID;
-			clone.skillType = new List<string>( skillType );
+			clone.skillType = skillType == null ? null : new List<string>( skillType );
 			clone.Set_skillType();
 			
 			return clone;

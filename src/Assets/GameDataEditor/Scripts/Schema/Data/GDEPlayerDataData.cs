@@ -355,19 +355,19 @@ namespace GameDataEditor
 			clone.currency2 = currency2;
 			clone.lastOpenLevel = lastOpenLevel;
 			clone.tree = tree;
-			clone.levels = new List<GDELevelData>( levels );
+			clone.levels = levels == null ? null : new List<GDELevelData>( levels );
 			clone.Set_levels();
-			clone.skills = new List<GDESkillData>( skills );
+			clone.skills = skills == null ? null : new List<GDESkillData>( skills );
 			clone.Set_skills();
-			clone.items = new List<GDEItemData>( items );
+			clone.items = items == null ? null : new List<GDEItemData>( items );
 			clone.Set_items();
-			clone.gameObjects = new List<GDEGameObjectStateRecordData>( gameObjects );
+			clone.gameObjects = gameObjects == null ? null : new List<GDEGameObjectStateRecordData>( gameObjects );
 			clone.Set_gameObjects();
-			clone.skins = new List<GDECharacterSkinData>( skins );
+			clone.skins = skins == null ? null : new List<GDECharacterSkinData>( skins );
 			clone.Set_skins();
-			clone.gifts = new List<GDEGiftData>( gifts );
+			clone.gifts = gifts == null ? null : new List<GDEGiftData>( gifts );
 			clone.Set_gifts();
-			clone.challengeLevels = new List<GDEChallengeLevelData>( challengeLevels );
+			clone.challengeLevels = challengeLevels == null ? null : new List<GDEChallengeLevelData>( challengeLevels );
 			clone.Set_challengeLevels();
 			
 			return clone;

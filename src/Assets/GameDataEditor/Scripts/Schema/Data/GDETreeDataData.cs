@@ -133,7 +133,7 @@ namespace GameDataEditor
 			clone.level = level;
 			clone.currentGrowNum = currentGrowNum;
 			clone.lastRewardTime = lastRewardTime;
-			clone.currentFruits = new List<int>( currentFruits );
+			clone.currentFruits = currentFruits == null ? null : new List<int>( currentFruits );
 			clone.Set_currentFruits();
 			
 			return clone;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-public class POLCustomButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+public class POLCustomButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler
 {
 	public Color originalColor;
 	public Image changingStateImage;
@@ -14,16 +14,24 @@ public class POLCustomButton : MonoBehaviour, IPointerDownHandler, IPointerUpHan
 	public void OnPointerDown(PointerEventData eventData)
 	{
 		pressed = true;
-		changingStateImage.color = new Color(originalColor.r * 0.78f, originalColor.g * 0.78f, originalColor.b * 0.78f, originalColor.a);
+		if (changingStateImage)
+			changingStateImage.color = new Color(originalColor.r * 0.78f, originalColor.g * 0.78f, originalColor.b * 0.78f, originalColor.a);
 	}
 
 	public void OnPointerUp(PointerEventData eventData)
 	{
-		changingStateImage.color = originalColor;
+		if (changingStateImage)
+			changingStateImage.color = originalColor;
 		if (pressed)
 		{
 			pressed = false;
 			onClick.Invoke();
 		}
+	}
+
+	// released off the button: no click
+	public void OnPointerExit(PointerEventData eventData)
+	{
+		pressed = false;
 	}
 }

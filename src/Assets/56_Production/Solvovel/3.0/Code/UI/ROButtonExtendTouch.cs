@@ -37,7 +37,7 @@ public class ROButtonExtendTouch : MonoBehaviour
 	{
 		var but = GetComponent<Button>();
 		this.buttonImage = GetComponent<Image>();
-		this.originalName = this.buttonImage.sprite.name;
+		this.originalName = this.buttonImage && this.buttonImage.sprite ? this.buttonImage.sprite.name : string.Empty;
 		if (but == null)
 		{
 			return;
@@ -61,7 +61,7 @@ public class ROButtonExtendTouch : MonoBehaviour
 		rect.sizeDelta = this.size;
 		
 		var colorChanger = expansion.gameObject.AddComponent<POLCustomButton>();
-		colorChanger.originalColor = this.buttonImage.color;
+		colorChanger.originalColor = this.buttonImage ? this.buttonImage.color : Color.white;
 		colorChanger.changingStateImage = this.buttonImage;
 		colorChanger.spriteState = but.spriteState;
 		
