@@ -98,6 +98,12 @@ public class MapJobTests
 		Assert.Contains("mapTitle: Moon Forest", Play.Show());
 		Assert.Equal(0, FirstLevelRoot());
 		Assert.False(GM.isChris);
+		// a Christmas level entered from the status page is the one tapped
+		Level(900).state = POLMapLevelInfo.GetLevelStateString(FINISHED);
+		Level(901).state = POLMapLevelInfo.GetLevelStateString(UNLOCKED);
+		Play.Do("tap ChrismasBannerButton", "wait 3", "tap NextButton", "tap NextButton", "tap NextButton");
+		Play.Do("tap StatusButton", "wait 3", "tap Level2", "tap Level2", "wait 0.5", "tap ConfirmButton", "wait 8");
+		Assert.StartsWith("chris_01", POLGameController.Instance.currentLevel.name);
 	}
 
 	static int FirstLevelRoot() => POLMapUIController.Instance.map.GetComponentsInChildren<POLMapButton>().First().levelRootIndex;
@@ -125,6 +131,12 @@ public class MapJobTests
 		Play.Do("tap Chapter1", "wait 1");
 		Assert.Contains("mapTitle: Moon Forest", Play.Show());
 		Assert.Equal(0, FirstLevelRoot());
+		// chapter 1's last level played again and failed: chapter 2's first level stays finished
+		Level(100).state = POLMapLevelInfo.GetLevelStateString(FINISHED);
+		Level(19).state = POLMapLevelInfo.GetLevelStateString(PENDING_ENTER_MAP_TO_FINISH);
+		GM.SetCurrentLevel(new POLMapLevelInfo(19, 0));
+		Play.Do("tap HomeButton", "wait 3", "tap PlayButton", "wait 3", "tap ConfirmButton", "wait 16");
+		Assert.Equal(POLMapLevelInfo.GetLevelStateString(FINISHED), Level(100).state);
 		// a story with no text ends by itself too
 		int ended = 0;
 		var onEnd = new UnityEngine.Events.UnityEvent();

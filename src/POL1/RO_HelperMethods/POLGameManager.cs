@@ -1633,7 +1633,7 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 		int remainTimeSec = (currentTime - lastRewardTime) % intervalSec ;
 		
 		if (fruitNum >= 1) {
-			playerData.tree.lastRewardTime = currentTime;
+			playerData.tree.lastRewardTime = currentTime - remainTimeSec;
 			 
 			while (playerData.tree.currentFruits.Count < maxFruitNum) {
 				

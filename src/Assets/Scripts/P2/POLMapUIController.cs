@@ -1178,7 +1178,8 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 		//unlock levels
 		int max = PersistentSingleton<POLGameManager>.Instance.MaxNumberOfLevelsPerScene();
 		GameDataEditor.GDELevelData info = PersistentSingleton<POLGameManager>.Instance.FindLevel(new POLMapLevelInfo(max * index, 0));
-		info.state = POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.UNLOCKED);
+		if (info.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.LOCKED))
+			info.state = POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.UNLOCKED);
 		currentSelectedLevel = new POLMapLevelInfo(info.rootIndex, info.subIndex);
 		PersistentSingleton<POLGameManager>.Instance.SetCurrentLevel(new POLMapLevelInfo(info.rootIndex, info.subIndex));
 
@@ -1554,6 +1555,7 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 					if (b == POLPopoutController.PopoutWindowAlertActionType.OnConfirm)
 					{
 						PersistentSingleton<POLGameManager>.Instance.SetCurrentLevel(new POLMapLevelInfo(currentSelectedLevel.rootIndex, currentSelectedLevel.subIndex));
+						PersistentSingleton<POLGameManager>.Instance.enterChrisLevelIndex = currentSelectedLevel.rootIndex;
 						POLLoadingSceneController.LoadScene("t5");
 					}
 					else if (b == POLPopoutController.PopoutWindowAlertActionType.OnClose)
