@@ -43,7 +43,8 @@ public static class Game
 		case "quit":
 			return false;
 		case "wait":
-			EngineHost.Run(float.Parse(arg, CultureInfo.InvariantCulture), FrameTime);
+			if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) { output.WriteLine("wait needs SECONDS: " + arg); break; }
+			EngineHost.Run(seconds, FrameTime);
 			break;
 		case "key":
 			KeyCode key = arg == "a" ? KeyCode.A : arg == "d" ? KeyCode.D : arg == "esc" ? KeyCode.Escape : KeyCode.None;
@@ -55,7 +56,9 @@ public static class Game
 		case "aim":
 			// the mouse held down at a screen point for a frame, released the next
 			string[] xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			Vector3 point = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0);
+			if (xy.Length < 2 || !float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
+				|| !float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y)) { output.WriteLine("aim needs X Y: " + arg); break; }
+			Vector3 point = new Vector3(x, y, 0);
 			EngineHost.SetMouse(true, point);
 			EngineHost.Frame(FrameTime);
 			EngineHost.SetMouse(false, point);

@@ -409,6 +409,7 @@ public static partial class Prefabs
 			POLFallStone stone = Piece<POLFallStone>(objs, "FallStone", steps[7].transform.parent.localPosition + new Vector3(0, 0.4f, 0));
 			stone.body = Build.Child<SpriteRenderer>(stone.transform, "body");
 			stone.autoFindTriggerStep = true;
+			stone.damageValue = 30;
 			break;
 		case "monster":
 			POLFallMonsterTrigger monster = Piece<POLFallMonsterTrigger>(objs, "FallMonsterTrigger", trap.transform.parent.localPosition);

@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using GameDataEditor;
 using UnityEngine;
 using Xunit;
@@ -46,6 +48,17 @@ public class LevelJobTests
 		for (int i = 0; i < n && Lit != null && !GC.isGameFinished; i++) Play.Do("tap " + Lit, "wait 0.3");
 	}
 
+	// what the game prints while the action runs
+	static string Printed(Action action)
+	{
+		TextWriter old = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try { action(); }
+		finally { Console.SetOut(old); }
+		return log.ToString();
+	}
+
 	[Fact]
 	public void EnterLevelFromMap()
 	{
@@ -60,6 +73,19 @@ public class LevelJobTests
 		Assert.Contains("text levelStartTitleText: Chapter 1", Play.Show());
 		Play.Do("wait 4");
 		Assert.Contains("button MOON", Play.Show());
+		Assert.Contains("wait needs SECONDS", Play.Do("wait"));
+		// the arrow at the view's edge shows a target out of view, on its side, and hides while it is in view
+		POLSceneArrowIndicator arrow = Play.Find<POLSceneArrowIndicator>();
+		arrow.followTransform = new GameObject("target").transform;
+		Vector3 centre = GC.cam.transform.position;
+		centre.z = 0;
+		foreach ((float dx, bool shown, bool left) in new[] { (0f, false, false), (-100f, true, true), (100f, true, false), (0f, false, false) })
+		{
+			arrow.followTransform.position = centre + new Vector3(dx, 0, 0);
+			Play.Do("wait 0.1");
+			Assert.Equal(shown, arrow.mBody.enabled);
+			if (shown) Assert.Equal(left, arrow.mBody.flipY);
+		}
 	}
 
 	[Fact]
@@ -140,6 +166,14 @@ public class LevelJobTests
 		Steps(4);
 		for (int i = 0; i < 60 && GC.player.hurtTimes < 2; i++) Play.Do("wait 0.5");
 		Assert.Equal(2, GC.player.hurtTimes);
+		// a boss that strikes instead of shooting hurts by its own damage
+		VTS_EnemyRandomFly boss = Play.Find<VTS_EnemyRandomFly>();
+		boss.isBulletAttack = false;
+		boss.damage = 12;
+		GC.player.ResetHPTo(100);
+		Assert.Contains("player damaged by MONSTER 12", Printed(() => {
+			for (int i = 0; i < 60 && GC.player.hurtTimes < 4; i++) Play.Do("wait 0.5");
+		}));
 	}
 
 	[Fact]
@@ -209,6 +243,16 @@ public class LevelJobTests
 		Steps();
 		Assert.True(GC.isGameFinished);
 		Assert.False(GC.player.isDead);
+
+		// Level11: the moving stone, started at its lowest height, rises to the target height and opens the portal
+		ToMap(() => FinishedUpTo(10));
+		Enter("Level11");
+		POLStonesMovingPlacer placer = Play.Find<POLStonesMovingPlacer>();
+		placer.currentStoneStepsYIndex[0] = 0;
+		placer.targetYIndex[0] = 2;
+		Steps(6);
+		Play.Do("wait 3");
+		Assert.True(placer.isUnlocked);
 	}
 
 	[Fact]
@@ -230,9 +274,15 @@ public class LevelJobTests
 		crystal = Play.Find<POLAttackableObject>();
 		Steps(4);
 		Vector3 at = GC.cam.WorldToScreenPoint(crystal.transform.position);
-		Play.Do("aim " + (int)at.x + " " + (int)at.y, "wait 1");
+		Assert.Contains("aim needs X Y", Play.Do("aim " + (int)at.x));
+		// a second hit on the broken crystal breaks nothing more
+		string printed = Printed(() => {
+			Play.Do("aim " + (int)at.x + " " + (int)at.y, "wait 1");
+			crystal.Damage(10);
+		});
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(crystal.isDead);
+		Assert.Single(Regex.Matches(printed, "AttackableObject dies"));
 	}
 
 	[Fact]

@@ -348,9 +348,15 @@ public class RuleTests
 		Assert.True(a.gameObject.activeSelf);
 		Assert.True(a.position == new Vector3(1, 2, 0));
 		Assert.Empty(p.poolList);
-		// all in use: the first one handed out is taken back
+		// all in use: the one handed out longest ago is taken back, in turn
 		Assert.Same(a, pool.Instantiate(prefab, new Vector3(3, 0, 0), Quaternion.identity));
 		Assert.True(a.position == new Vector3(3, 0, 0));
+		Assert.Same(b, pool.Instantiate(prefab, Vector3.zero, Quaternion.identity));
+		// one destroyed elsewhere is made again
+		UnityEngine.Object.Destroy(b.gameObject);
+		EngineHost.Frame();
+		Assert.NotSame(a, pool.Instantiate(prefab, Vector3.zero, Quaternion.identity));
+		Assert.Equal(2, p.usingList.Count);
 		Assert.Null(pool.Instantiate(new GameObject("other").transform, Vector3.zero, Quaternion.identity));
 	}
 
@@ -387,5 +393,15 @@ public class RuleTests
 		Assert.True(a.transform.rotation == Quaternion.identity);
 		Assert.Null(c.Head);
 		Assert.Equal(new[] { 3, 3 }, new[] { c.Count, c.Alive });
+		// asked for another component of the instance at the head
+		c.Head = node;
+		Assert.Same(a.transform, c.Create<Transform>());
+		// a new prefab: the recycled instances go with the old one
+		c.RecycledStack = node;
+		c.SetNewPrefab(EngineHost.BuildPrefab(() => new GameObject("ruby")));
+		EngineHost.Frame();
+		Assert.False(a);
+		c.CleanUp();
+		Assert.StartsWith("ruby", c.Create().name);
 	}
 }

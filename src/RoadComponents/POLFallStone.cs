@@ -53,7 +53,7 @@ public class POLFallStone : MonoBehaviour
 			if (distance <= crashingCollisionDis)
 			{
 				if (POLGameController.Instance.player.canBeHurt)
-				POLGameController.Instance.player.Damage(30, POLPlayer.PlayerDamagedType.TRICK);
+				POLGameController.Instance.player.Damage(damageValue, POLPlayer.PlayerDamagedType.TRICK);
 			}
 		}
 	}

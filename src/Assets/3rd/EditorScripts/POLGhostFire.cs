@@ -28,7 +28,7 @@ public class POLGhostFire : MonoBehaviour {
     }
 
     public void OnTriggerEnter2D(Collider2D collider) {
-        if (collider.tag == "Player") {
+        if (collider.tag == "Player" && pathMovement.enabled) {
             POLGameController.Instance.player.Damage (30f, POLPlayer.PlayerDamagedType.TRICK);
             Die ();
         }

@@ -60,6 +60,8 @@ public class POLGameObjectPool : MonoBehaviour
             }else if (p.usingList.Count > 0)
             {
                 obj = p.usingList[0];
+                p.usingList.RemoveAt(0);
+                p.usingList.Add(obj);
             }
             if(obj != null)
             {
@@ -80,6 +82,8 @@ public class POLGameObjectPool : MonoBehaviour
 
     public void UpdatePoolingObject(POLPoolingObject p)
     {
+        p.poolList.RemoveAll(m => m == null);
+        p.usingList.RemoveAll(m => m == null);
         int n = p.poolList.Count + p.usingList.Count;
         while(n < p.poolingNumber)
         {
@@ -89,9 +93,6 @@ public class POLGameObjectPool : MonoBehaviour
             p.poolList.Add(tf);
             n = p.poolList.Count + p.usingList.Count;
         }
-
-        p.poolList.RemoveAll(m => m == null);
-        p.usingList.RemoveAll(m => m == null);
     }
 
 

@@ -313,7 +313,7 @@ public class POLGameSuccessLayer : MonoBehaviour,POLJoystickerController.Joystic
             var g = alertMessages[alertNum];
             g.gameObject.SetActive(true);
             g.alpha = 0;
-			DOTween.To(()=> g.alpha, x=> g.alpha = x, fadeTime, 1f).SetDelay(alertNum*0.5f + delayTime);
+			DOTween.To(()=> g.alpha, x=> g.alpha = x, 1f, fadeTime).SetDelay(alertNum*0.5f + delayTime);
             alertNum ++;
 
         }
@@ -323,7 +323,7 @@ public class POLGameSuccessLayer : MonoBehaviour,POLJoystickerController.Joystic
             var g = alertMessages[alertNum];
             g.gameObject.SetActive(true);
             g.alpha = 0;
-			DOTween.To(()=> g.alpha, x=> g.alpha = x, fadeTime, 1f).SetDelay(alertNum*0.5f + delayTime);
+			DOTween.To(()=> g.alpha, x=> g.alpha = x, 1f, fadeTime).SetDelay(alertNum*0.5f + delayTime);
             alertNum ++;
 
         }
@@ -333,7 +333,7 @@ public class POLGameSuccessLayer : MonoBehaviour,POLJoystickerController.Joystic
             var g = alertMessages[alertNum];
             g.gameObject.SetActive(true);
             g.alpha = 0;
-			DOTween.To(()=> g.alpha, x=> g.alpha = x, fadeTime, 1f).SetDelay(alertNum*0.5f + delayTime);
+			DOTween.To(()=> g.alpha, x=> g.alpha = x, 1f, fadeTime).SetDelay(alertNum*0.5f + delayTime);
             alertNum ++;
         }
 

@@ -40,10 +40,10 @@ public class POLAttackBullet : MonoBehaviour {
 	
 	}
 
-	public void OnTrigerEnter2D(Collider2D coll)
+	public void OnTriggerEnter2D(Collider2D coll)
 	{
 
-		if (coll == target && !hitted) {
+		if (coll.GetComponent<POLAttackableObject>() == target && !hitted) {
 			hitted = true;
 			target.Damage (bulletDamage);
 			Dismiss ();

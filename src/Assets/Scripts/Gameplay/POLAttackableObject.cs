@@ -46,7 +46,7 @@ public class POLAttackableObject : MonoBehaviour {
 	public void Damage(float value)
 	{
 		currentHP -= value;
-		if (currentHP <= 0) {
+		if (currentHP <= 0 && isDead == false) {
 			currentHP = 0;
 			Dead ();
 		}

@@ -994,6 +994,7 @@ public class POLGameController : MonoBehaviour {
 			current += Time.deltaTime;
 			Vector3 posPlayer = player.transform.position;
 			posPlayer.x = (player.transform.position + (movingPlatform.transform.position - player.transform.position) * (current / dur)).x;
+			player.transform.position = posPlayer;
 			yield return new WaitForEndOfFrame();
 		}
 	}

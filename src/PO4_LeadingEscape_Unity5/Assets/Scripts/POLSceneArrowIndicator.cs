@@ -22,10 +22,14 @@ public class POLSceneArrowIndicator : MonoBehaviour {
 
 		if (camRect.Contains (followTransform.position)) {
 			mBody.enabled = false;
-		} 
+		} else {
+			mBody.enabled = true;
+		}
 
 		if (followTransform.position.x < camRect.min.x) {
 			isRight = false;
+		} else if (followTransform.position.x > camRect.max.x) {
+			isRight = true;
 		}
 
 		float yy = followTransform.position.y;

@@ -93,7 +93,7 @@ public class VTS_BaseEnemy : MonoBehaviour {
 		{
 			if (ob.GetComponent<POLPlayer> ()) {
 				POLPlayer player = ob.GetComponent<POLPlayer> ();
-				player.Damage(30,POLPlayer.PlayerDamagedType.MONSTER);
+				player.Damage(damage,POLPlayer.PlayerDamagedType.MONSTER);
 			}
 		}
 	}

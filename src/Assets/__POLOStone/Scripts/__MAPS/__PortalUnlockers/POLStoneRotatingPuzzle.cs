@@ -131,8 +131,9 @@ public class POLStoneRotatingPuzzle : MonoBehaviour {
 				int targetValue = targetZRoateValue [i];
 				if(currentStoneStepsZRotateValue[i]==targetValue)
 				{
+					if(sprite.color!=correctObjectsColor)
+						POLAudioManager.PlayInGameEffect (POLAudioManager.Instance.effect_puzzleRight,1);
 					sprite.color=correctObjectsColor;
-					POLAudioManager.PlayInGameEffect (POLAudioManager.Instance.effect_puzzleRight,1);
 				}else{
 					if(movableStep.links.Contains(i))
 					{
@@ -149,8 +150,9 @@ public class POLStoneRotatingPuzzle : MonoBehaviour {
 				int targetValue = targetZRoateValue [i];
 				if(currentStoneStepsZRotateValue[i]==targetValue)
 				{
+					if(sprite.color!=correctObjectsColor)
+						POLAudioManager.PlayInGameEffect (POLAudioManager.Instance.effect_puzzleRight,1);
 					sprite.color=correctObjectsColor;
-					POLAudioManager.PlayInGameEffect (POLAudioManager.Instance.effect_puzzleRight,1);
 				}else{
 					sprite.color=new Color(1,1,1,1);
 				}

@@ -107,6 +107,10 @@ public class POLStonesMovingPlacer : MonoBehaviour {
 		int stepIndex=stepTransforms.IndexOf (step);
 		int movingDir = movingDirs [stepIndex];
 		int indexIndex = currentStoneStepsYIndex [stepIndex];
+		if(indexIndex<=0)
+		{
+			movingDir = movingDirs[stepIndex] = 1;
+		}
 
 		if(movingDir==0)
 		{
