@@ -243,6 +243,10 @@ public class LevelJobTests
 		Steps();
 		Assert.True(GC.isGameFinished);
 		Assert.False(GC.player.isDead);
+		// a hit after the win counts for nothing: the stars shown are the stars saved
+		GC.player.Damage(10, POLPlayer.PlayerDamagedType.MONSTER);
+		Play.Do("wait 5");
+		Assert.Equal(Level(9).starNum, Play.Find<POLGameSuccessLayer>().stars.Count(s => s.gameObject.activeSelf && s.color.a > 0.9f));
 
 		// Level11: the moving stone, started at its lowest height, rises to the target height and opens the portal
 		ToMap(() => FinishedUpTo(10));
@@ -283,6 +287,12 @@ public class LevelJobTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(crystal.isDead);
 		Assert.Single(Regex.Matches(printed, "AttackableObject dies"));
+		// back to the map from the slow-down: the map runs at full speed
+		Play.Do("tap Pause", "tap Replay", "wait 2");
+		Steps(4);
+		Play.Do("key esc", "wait 2");
+		Assert.Equal("POLMap", EngineHost.ActiveSceneName);
+		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]

@@ -629,6 +629,7 @@ public class POLGameController : MonoBehaviour {
 		{
 			if (!POLPopoutController.isShowingPopout && !Instance.uiController.pauseLayer.gameObject.activeSelf)
 			{
+				Time.timeScale = 1f;
 				POLLoadingSceneController.LoadScene("POLMap");
 			}
 		}

@@ -64,7 +64,7 @@ public class POLPlayer : MonoBehaviour {
 
 	public void Damage(float value, PlayerDamagedType type)
 	{
-		if (!canBeHurt || isDead || PersistentSingleton<POLGameManager>.Instance.DEBUG_GODLIKE) {
+		if (!canBeHurt || isDead || POLGameController.Instance.isGameFinished || PersistentSingleton<POLGameManager>.Instance.DEBUG_GODLIKE) {
 			return;
 		}
 		Debug.Log("player damaged by " + type + " " + value);
