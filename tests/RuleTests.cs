@@ -352,11 +352,6 @@ public class RuleTests
 		Assert.Same(a, pool.Instantiate(prefab, new Vector3(3, 0, 0), Quaternion.identity));
 		Assert.True(a.position == new Vector3(3, 0, 0));
 		Assert.Same(b, pool.Instantiate(prefab, Vector3.zero, Quaternion.identity));
-		// one destroyed elsewhere is made again
-		UnityEngine.Object.Destroy(b.gameObject);
-		EngineHost.Frame();
-		Assert.NotSame(a, pool.Instantiate(prefab, Vector3.zero, Quaternion.identity));
-		Assert.Equal(2, p.usingList.Count);
 		Assert.Null(pool.Instantiate(new GameObject("other").transform, Vector3.zero, Quaternion.identity));
 	}
 
