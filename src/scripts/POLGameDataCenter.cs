@@ -37,23 +37,23 @@ public class POLGameDataCenter : PersistentSingleton<POLGameDataCenter>
     // the container number for fruit per tree
     public static int GetMaxFruitNum(int treeLV)
     {
-        int numnb = 3;
+        int maxFruitNum = 3;
         switch (treeLV)
         {
             case 0:
-                numnb = 1;
+                maxFruitNum = 1;
                 break;
             case 1:
-                numnb = 2;
+                maxFruitNum = 2;
                 break;
             case 2:
-                numnb = 3;
+                maxFruitNum = 3;
                 break;
             default:
-                numnb = 3;
+                maxFruitNum = 3;
                 break;
         }
-        return numnb;
+        return maxFruitNum;
     }
 
     //  fruit grow interval
@@ -405,8 +405,7 @@ public class POLGameDataCenter : PersistentSingleton<POLGameDataCenter>
             szName += "0";
         }
         szName = szName + string.Empty + tempIndex;
-        Sprite srp = Resources.Load<Sprite>(szName);
-        return srp;
+        return Resources.Load<Sprite>(szName);
     }
 
     // for girl shop
@@ -419,7 +418,6 @@ public class POLGameDataCenter : PersistentSingleton<POLGameDataCenter>
             szName += "0";
         }
         szName = szName + string.Empty + tempIndex;
-        Sprite srp = Resources.Load<Sprite>(szName);
-        return srp;
+        return Resources.Load<Sprite>(szName);
     }
 }

@@ -81,10 +81,10 @@ public class POLGameSuccessLayer : MonoBehaviour,POLJoystickerController.Joystic
         }
         completeText.text = POLGameManager.GetTranslation("COMPLETE");
         var levelData = POLGameManager.Instance.GetCurrentLevel();
-        int levelNumberInScene = levelData.rootIndex / POLGameManager.Instance.MaxNumberOfLevelsPerScene() + 1;
+        int chapterNumber = levelData.rootIndex / POLGameManager.Instance.MaxNumberOfLevelsPerScene() + 1;
         int levelNoInScene = levelData.rootIndex % POLGameManager.Instance.MaxNumberOfLevelsPerScene() + 1;
          
-         levelTitle.text = POLGameManager.GetTranslation("CHAPTER") + " " + levelNumberInScene + " " + POLGameManager.GetTranslation("LEVEL") + " " + levelNoInScene;
+         levelTitle.text = POLGameManager.GetTranslation("CHAPTER") + " " + chapterNumber + " " + POLGameManager.GetTranslation("LEVEL") + " " + levelNoInScene;
          if (POLGameManager.Instance.isChris) {
             levelTitle.text = POLGameManager.GetTranslation("CHRISMAS") + " " + POLGameManager.GetTranslation("LEVEL") + " " + levelNoInScene;
          }
@@ -310,30 +310,30 @@ public class POLGameSuccessLayer : MonoBehaviour,POLJoystickerController.Joystic
             int limitedTime = POLGameController.Instance.GetLimitedTimeToCompleteWith3Stars();
             string text = string.Format(POLGameManager.GetTranslation("ALERT_FINISH_TIME"), limitedTime);
             alertMessageText[alertNum].text = text;
-            var g = alertMessages[alertNum];
-            g.gameObject.SetActive(true);
-            g.alpha = 0;
-			DOTween.To(()=> g.alpha, x=> g.alpha = x, 1f, fadeTime).SetDelay(alertNum*0.5f + delayTime);
+            var alertMessage = alertMessages[alertNum];
+            alertMessage.gameObject.SetActive(true);
+            alertMessage.alpha = 0;
+			DOTween.To(()=> alertMessage.alpha, x=> alertMessage.alpha = x, 1f, fadeTime).SetDelay(alertNum*0.5f + delayTime);
             alertNum ++;
 
         }
         if(POLGameController.Instance.player.hurtTimes >= 1) {
             string text = POLGameManager.GetTranslation("DAMAGED_IN_GAME");
             alertMessageText[alertNum].text = text;
-            var g = alertMessages[alertNum];
-            g.gameObject.SetActive(true);
-            g.alpha = 0;
-			DOTween.To(()=> g.alpha, x=> g.alpha = x, 1f, fadeTime).SetDelay(alertNum*0.5f + delayTime);
+            var alertMessage = alertMessages[alertNum];
+            alertMessage.gameObject.SetActive(true);
+            alertMessage.alpha = 0;
+			DOTween.To(()=> alertMessage.alpha, x=> alertMessage.alpha = x, 1f, fadeTime).SetDelay(alertNum*0.5f + delayTime);
             alertNum ++;
 
         }
         if(POLGameController.Instance.player.hurtTimes > 1) {
             string text = POLGameManager.GetTranslation("DAMAGED_MORE_THAN_1_TIME");
             alertMessageText[alertNum].text = text;
-            var g = alertMessages[alertNum];
-            g.gameObject.SetActive(true);
-            g.alpha = 0;
-			DOTween.To(()=> g.alpha, x=> g.alpha = x, 1f, fadeTime).SetDelay(alertNum*0.5f + delayTime);
+            var alertMessage = alertMessages[alertNum];
+            alertMessage.gameObject.SetActive(true);
+            alertMessage.alpha = 0;
+			DOTween.To(()=> alertMessage.alpha, x=> alertMessage.alpha = x, 1f, fadeTime).SetDelay(alertNum*0.5f + delayTime);
             alertNum ++;
         }
 
@@ -387,16 +387,16 @@ public class POLGameSuccessLayer : MonoBehaviour,POLJoystickerController.Joystic
         showReward();
 
         //动态弹出
-        Vector3 replayOrgPosition = replayButton.transform.localScale;
-        Vector3 shareOrgPosition = shareButton.transform.localScale;
-        Vector3 rankOrgPosition = rankButton.transform.localScale;
+        Vector3 replayOrgScale = replayButton.transform.localScale;
+        Vector3 shareOrgScale = shareButton.transform.localScale;
+        Vector3 rankOrgScale = rankButton.transform.localScale;
 
         replayButton.transform.localScale = new Vector3(0.3f, 0.3f, 0.3f);
         shareButton.transform.localScale = new Vector3(0.3f, 0.3f, 0.3f);
         rankButton.transform.localScale = new Vector3(0.3f, 0.3f, 0.3f);
-        replayButton.transform.DOScale(replayOrgPosition, 1.0f);
-        shareButton.transform.DOScale(shareOrgPosition, 1.0f);
-        rankButton.transform.DOScale(rankOrgPosition, 1.0f);
+        replayButton.transform.DOScale(replayOrgScale, 1.0f);
+        shareButton.transform.DOScale(shareOrgScale, 1.0f);
+        rankButton.transform.DOScale(rankOrgScale, 1.0f);
 
 
     }

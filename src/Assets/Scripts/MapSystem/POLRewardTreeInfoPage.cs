@@ -40,17 +40,17 @@ public class POLRewardTreeInfoPage : MonoBehaviour {
 			crystal.gameObject.SetActive (false);
 		}
 
-		Dictionary<int,int> ponRange = POLGameDataCenter.GetSkinIndexRewardWithTreeSingleLV (lv);
+		Dictionary<int,int> skinRewards = POLGameDataCenter.GetSkinIndexRewardWithTreeSingleLV (lv);
 
-		if (ponRange.Keys.Count == 1) {
+		if (skinRewards.Keys.Count == 1) {
 			c2Image.gameObject.SetActive (false);
 			c3Image.gameObject.SetActive (false);
-		} else if (ponRange.Keys.Count == 2) {
+		} else if (skinRewards.Keys.Count == 2) {
 			c3Image.gameObject.SetActive (false);
 		}
 
 		int i = 0;
-		foreach (var characterIndex in ponRange.Keys ) {
+		foreach (var characterIndex in skinRewards.Keys ) {
 			if (i == 0) {
 				c1Image.sprite = POLGameDataCenter.GetCharacterStandImage (characterIndex);
 			} else if (i == 1) {

@@ -225,9 +225,7 @@ public class POLRoad : MonoBehaviour {
 
 	// in map scene
 	public List<POLStoneStep> getAllSteps() {
-		List<POLStoneStep> steps = new List<POLStoneStep>( GetComponentsInChildren<POLStoneStep> ());
-
-		return steps;
+		return new List<POLStoneStep>( GetComponentsInChildren<POLStoneStep> ());
 	}
 
 	// in game scene
