@@ -179,7 +179,6 @@ public class POLGameController : MonoBehaviour {
 			levelIndex = PersistentSingleton<POLGameManager>.Instance.enterChrisLevelIndex;
 		}
 
-		string playingLevelName = PersistentSingleton<POLGameManager>.Instance.playingLevelName;
 		string destLevelFilename = PersistentSingleton<POLGameManager>.Instance.GetLevelFileName(levelIndex, PersistentSingleton<POLGameManager>.Instance.GetCurrentLevel().subIndex);
 		
 		// we first check if there is a level in hierarchy
@@ -291,7 +290,7 @@ public class POLGameController : MonoBehaviour {
 		addLevel ();
 
 		GameDataEditor.GDEChallengeLevelData levelData = PersistentSingleton<POLGameManager>.Instance.FindChallengeLevel (sceneIndex);
-		GameCenterManager.ReportScore ((long)levelData.bestStep, POLGameDataCenter.GetLeaderboardID_EndlessMode (sceneIndex));
+		GameCenterManager.ReportScore (levelData.bestStep, POLGameDataCenter.GetLeaderboardID_EndlessMode (sceneIndex));
 
 		isEndlessGameStart = true;
 
@@ -316,18 +315,18 @@ public class POLGameController : MonoBehaviour {
 			}
 		}
 		print ("addLevel loading "+destLevelFilename+"maxLevelPosX: "+maxLevelPosX+"maxEndPosX: "+maxEndPosX);
-		POLLevelManager level1 = (Instantiate(Resources.Load("Levels/" + destLevelFilename)) as GameObject).GetComponent<POLLevelManager>();
-		level1.gameObject.SetActive(true);
+		POLLevelManager addedLevel = (Instantiate(Resources.Load("Levels/" + destLevelFilename)) as GameObject).GetComponent<POLLevelManager>();
+		addedLevel.gameObject.SetActive(true);
 
-		int i = level1.gameObject.transform.childCount - 1;
-		level1.gameObject.transform.GetChild (i).gameObject.SetActive (false);
+		int i = addedLevel.gameObject.transform.childCount - 1;
+		addedLevel.gameObject.transform.GetChild (i).gameObject.SetActive (false);
 
-		level1.transform.parent = transform;
-		level1.road.SetupRoad ();
+		addedLevel.transform.parent = transform;
+		addedLevel.road.SetupRoad ();
 
-		level1.transform.position = new Vector3 (maxLevelPosX + maxEndPosX - level1.road.startStep.transform.parent.gameObject.transform.localPosition.x+5,0f,0f);
+		addedLevel.transform.position = new Vector3 (maxLevelPosX + maxEndPosX - addedLevel.road.startStep.transform.parent.gameObject.transform.localPosition.x+5,0f,0f);
 
-		gameObjectTransform = level1.gameObjectTransform;
+		gameObjectTransform = addedLevel.gameObjectTransform;
 	}
 
 	public void removeLevel()
@@ -543,7 +542,7 @@ public class POLGameController : MonoBehaviour {
 		Transform effect = null;
 
 		if (teleportParticlePrefab != null) {
-			effect = (Transform)Instantiate (teleportParticlePrefab);
+			effect = Instantiate (teleportParticlePrefab);
 			Instance.AddCommand (POLCommandReceiver.POLCommand.CANCEL_INPUT);
 			effect.position = Instance.player.transform.position;
 
@@ -701,7 +700,7 @@ public class POLGameController : MonoBehaviour {
 
 		if (PersistentSingleton<POLGameManager>.Instance.isEndlessMode && isEndlessGameStart) {
 			
-			float maxEndPosX = getFirstMapEndPos ();
+			float firstLevelEndPosX = getFirstMapEndPos ();
 			float cameraLeftPosx = camScript.gameObject.transform.position.x - camScript.gameObject.GetComponent<Camera> ().orthographicSize * (Screen.width*1.0f/Screen.height);
 			float background1EndPosx = background1.GetComponent<POLBackGround> ().background.transform.position.x+backgroundwidth*0.5f;
 			float background2EndPosx = background2.GetComponent<POLBackGround> ().background.transform.position.x+backgroundwidth*0.5f;
@@ -732,7 +731,7 @@ public class POLGameController : MonoBehaviour {
 				ROHelper.SetPositionZ (background1.transform, minZOrder);
 			}
 
-			if ((maxEndPosX - cameraLeftPosx) < -1) {
+			if ((firstLevelEndPosX - cameraLeftPosx) < -1) {
 				//add level
 				removeLevel ();
 				addLevel();
@@ -743,16 +742,16 @@ public class POLGameController : MonoBehaviour {
 	public float getFirstMapEndPos()
 	{
 		POLLevelManager[] levels = FindObjectsOfType<POLLevelManager> ();
-		float maxEndPosX = 0;
+		float firstLevelEndPosX = 0;
 		if (levels.Length == 1) {
-			maxEndPosX = levels [0].road.endStep.transform.parent.gameObject.transform.localPosition.x + levels[0].gameObject.transform.position.x;
+			firstLevelEndPosX = levels [0].road.endStep.transform.parent.gameObject.transform.localPosition.x + levels[0].gameObject.transform.position.x;
 		} else if (levels [0].gameObject.transform.position.x < levels [1].gameObject.transform.position.x) {
-			maxEndPosX = levels [0].road.endStep.transform.parent.gameObject.transform.localPosition.x + levels[0].gameObject.transform.position.x;
+			firstLevelEndPosX = levels [0].road.endStep.transform.parent.gameObject.transform.localPosition.x + levels[0].gameObject.transform.position.x;
 		} else {
-			maxEndPosX = levels [1].road.endStep.transform.parent.gameObject.transform.localPosition.x + levels[1].gameObject.transform.position.x;
+			firstLevelEndPosX = levels [1].road.endStep.transform.parent.gameObject.transform.localPosition.x + levels[1].gameObject.transform.position.x;
 
 		}
-		return maxEndPosX;
+		return firstLevelEndPosX;
 
 	}
 
@@ -812,8 +811,6 @@ public class POLGameController : MonoBehaviour {
 
 	public IEnumerator IEShowRoadLightHitPlayerAnimation()
 	{
-		bool cp = canProcessingInput;
-
 		Instantiate(showRoadLightHitPlayerAnimationPrefab, player.transform.position, Quaternion.identity);
 
 		AddCommand(POLCommandReceiver.POLCommand.CANCEL_INPUT);
@@ -827,7 +824,6 @@ public class POLGameController : MonoBehaviour {
 		wiggle.enabled = false;
 
 		yield return new WaitForSeconds(0.8f);
-		cp = canProcessingInput;
 	}
 		
 	public void WiggleScreen()
@@ -1162,14 +1158,14 @@ public class POLGameController : MonoBehaviour {
 
 		if (fin)
 		{
-			int num = GetCurrentStarNum();
-			if (PersistentSingleton<POLGameManager>.Instance.GetCurrentLevel().starNum != 3 && num == 3)
+			int starNum = GetCurrentStarNum();
+			if (PersistentSingleton<POLGameManager>.Instance.GetCurrentLevel().starNum != 3 && starNum == 3)
 			{
 				uiController.shouldRewardCrystalAfterFinish = true;
 			}
-			if (PersistentSingleton<POLGameManager>.Instance.GetCurrentLevel().starNum < num)
+			if (PersistentSingleton<POLGameManager>.Instance.GetCurrentLevel().starNum < starNum)
 			{
-				PersistentSingleton<POLGameManager>.Instance.GetCurrentLevel().starNum = num;
+				PersistentSingleton<POLGameManager>.Instance.GetCurrentLevel().starNum = starNum;
 			}
 
 			if (PersistentSingleton<POLGameManager>.Instance.GetCurrentLevel().rootIndex == POLGameDataCenter.GetLevelRootIndexToShowEndGame())
@@ -1185,26 +1181,26 @@ public class POLGameController : MonoBehaviour {
 
 	public int GetCurrentStarNum()
 	{
-		int num = 0;
+		int starNum = 0;
 		if (gameTime < GetLimitedTimeToCompleteWith3Stars())
 		{
-			num++;
+			starNum++;
 		}
 		print ("game time is " + gameTime);
 		if (player.hurtTimes <= 1)
 		{
-			num++;
+			starNum++;
 		}
 		if (player.hurtTimes <= 0)
 		{
-			num++;
+			starNum++;
 		}
 		if (PersistentSingleton<POLGameManager>.Instance.GetCurrentLevel().rootIndex == 0)
 		{
 			return 3;
 		}
 		print("hurts time is " + player.hurtTimes);
-		return num;
+		return starNum;
 	}
 
 	public int GetLimitedTimeToCompleteWith3Stars()
@@ -1405,7 +1401,7 @@ public class POLGameController : MonoBehaviour {
 		canProcessingInput = false;
 
 
-		Transform cover = (Transform)Instantiate(slowCover);
+		Transform cover = Instantiate(slowCover);
 		cover.parent = cam.transform;
 		cover.localPosition = new Vector3(0,0,10);
 		POLSlowdownCover coverScript = cover.GetComponent<POLSlowdownCover>();
@@ -1463,8 +1459,6 @@ public class POLGameController : MonoBehaviour {
 		for (int i = 0; i < objs.Count; i++)
 		{
 			Transform t = objs[i];
-			Vector3 pos = t.position;
-			pos.y -= waveDis;
 			waveSequence.Join(t.DOLocalMoveY(-waveDis, waveTime/2)).SetRelative();
 		}
 
@@ -1472,8 +1466,6 @@ public class POLGameController : MonoBehaviour {
 		for (int i = 0; i < objs.Count; i++)
 		{
 			Transform t = objs[i];
-			Vector3 pos = t.position;
-			pos.y -= waveDis;
 			waveSequence.Join(t.DOLocalMoveY(waveDis, waveTime/2)).SetRelative();
 		}
 	}
@@ -1483,13 +1475,13 @@ public class POLGameController : MonoBehaviour {
 		shake.ShakeUsingPreset ("1");
 	}
 
-	public void EnterReactMode(POLReactionPuzzle rp)
+	public void EnterReactMode(POLReactionPuzzle reactionPuzzle)
 	{
-		StartCoroutine (IEPuzzleLightAnimation (rp.transform));
+		StartCoroutine (IEPuzzleLightAnimation (reactionPuzzle.transform));
 		POLStoneStep next = road.findNextStep(currentStep, player.forwardDir, POLRoad.POLStepCharacterType.Player);
 		DismissHintObjectToTapped(next);
 
-		currentPuzzle = rp;
+		currentPuzzle = reactionPuzzle;
 		isInReactionMode = true;
 	}
 
@@ -1522,9 +1514,9 @@ public class POLGameController : MonoBehaviour {
 		{
 			prefab = currentLevel.overrideArrow;
 		}
-		Transform ar = Instantiate(prefab, pos, Quaternion.identity) as Transform;
-		ar.parent = gameObjectTransform;
-		POLArrow arrowScript = ar.GetComponent<POLArrow>();
+		Transform arrow = Instantiate(prefab, pos, Quaternion.identity);
+		arrow.parent = gameObjectTransform;
+		POLArrow arrowScript = arrow.GetComponent<POLArrow>();
 		bool fromRight = true;
 		if (player.forwardDir == POLRoad.POLRoadForwardDirection.POLRoadForwardDirection_LEFT)
 		{
@@ -1550,9 +1542,9 @@ public class POLGameController : MonoBehaviour {
 		{
 			prefab = currentLevel.overrideFallstone;
 		}
-		Transform ar = Instantiate(prefab, pos, Quaternion.identity) as Transform;
-		ar.parent = gameObjectTransform;
-		POLFallStone fallStoneScript = ar.GetComponent<POLFallStone>();
+		Transform fallStone = Instantiate(prefab, pos, Quaternion.identity);
+		fallStone.parent = gameObjectTransform;
+		POLFallStone fallStoneScript = fallStone.GetComponent<POLFallStone>();
 		fallStoneScript.autoFindTriggerStep = false;
 		fallStoneScript.StartFall(delay);
 	}
@@ -1591,13 +1583,12 @@ public class POLGameController : MonoBehaviour {
 		}
 
 		BoxCollider2D collider2D = step.GetComponent<BoxCollider2D>();
-		Transform effect = (Transform)Instantiate(lastTimeDeadPrefab, new Vector3(collider2D.bounds.center.x, collider2D.bounds.max.y - 0.07f, 0), Quaternion.identity);
+		Transform effect = Instantiate(lastTimeDeadPrefab, new Vector3(collider2D.bounds.center.x, collider2D.bounds.max.y - 0.07f, 0), Quaternion.identity);
 		effect.parent = step.transform;
 	}
 
 	public IEnumerator IEPuzzleLightAnimation(Transform puzzle)
 	{
-		bool cp = canProcessingInput;
 		canProcessingInput = false;
 
 		Instantiate(showPuzzleLightEffectPrefab, puzzle.position, Quaternion.identity);
