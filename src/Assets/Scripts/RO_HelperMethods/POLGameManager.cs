@@ -311,19 +311,19 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 			
 			string lastRewardTimeString = "LIGHT2_lastRewardTimeStr";
 			
-			int lastSubTime = PlayerPrefs.GetInt(lastRewardTimeString, 0);
+			int lastRewardTime = PlayerPrefs.GetInt(lastRewardTimeString, 0);
 			
 			// get current date
 			int timeToday = ROHelper.MyTime();
 			
-			if (lastSubTime == 0) {
+			if (lastRewardTime == 0) {
 				PlayerPrefs.SetInt (lastRewardTimeString, timeToday);
-				lastSubTime = timeToday;
+				lastRewardTime = timeToday;
 			}
 
 			
 			int onedayInSec = 86400;
-			if (timeToday - lastSubTime >= onedayInSec) {
+			if (timeToday - lastRewardTime >= onedayInSec) {
 				
 				PlayerPrefs.SetInt (lastRewardTimeString, timeToday);
 				
@@ -335,7 +335,7 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 				return 0;
 			}
 			else {
-				return (onedayInSec - (timeToday - lastSubTime));
+				return (onedayInSec - (timeToday - lastRewardTime));
 			}
 		}
 		else {
@@ -348,30 +348,30 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 		
 		int maxNumOfLevelsPerScene = MaxNumberOfLevelsPerScene();
 		
-		string ffName = ((rootIndex / maxNumOfLevelsPerScene)*maxNumOfLevelsPerScene)+"";
+		string levelGroupKey = ((rootIndex / maxNumOfLevelsPerScene)*maxNumOfLevelsPerScene)+"";
 	
 		if (subIndex > 0) {
-			ffName = rootIndex +"-"+ 1;
+			levelGroupKey = rootIndex +"-"+ 1;
 		}
 		
-		JSONClass objClass = levelObject[ffName].AsObject;
-		JSONArray objArr = objClass["levels"].AsArray;
+		JSONClass levelGroup = levelObject[levelGroupKey].AsObject;
+		JSONArray levelFileNames = levelGroup["levels"].AsArray;
 		
 		if (subIndex == 0) {
-			string firstElementSpace = (string) objArr[0];
-			int rootIndex2 = rootIndex % maxNumOfLevelsPerScene;
-			if (firstElementSpace.Length == 0) {
-				rootIndex2 = rootIndex2 + 1;
+			string firstFileName = levelFileNames[0];
+			int fileIndex = rootIndex % maxNumOfLevelsPerScene;
+			if (firstFileName.Length == 0) {
+				fileIndex = fileIndex + 1;
 			}
-			return (string) objArr[rootIndex2];
+			return levelFileNames[fileIndex];
 		}
 		else {
-			string firstElementSpace = (string) objArr[0];
-			int subIndex2 = subIndex - 1;
-			if (firstElementSpace.Length == 0) {
-				subIndex2 = subIndex2 + 1;
+			string firstFileName = levelFileNames[0];
+			int fileIndex = subIndex - 1;
+			if (firstFileName.Length == 0) {
+				fileIndex = fileIndex + 1;
 			}
-			return (string) objArr[subIndex2];
+			return levelFileNames[fileIndex];
 		}
 	}
 	
@@ -392,14 +392,13 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 	public void LoadLevelFile2()
 	{
 		
-		string ff = (Resources.Load("Map/pol2_levels") as TextAsset).text;
-		print("getting level info : " + ff);
+		string levelsJson = (Resources.Load("Map/pol2_levels") as TextAsset).text;
+		print("getting level info : " + levelsJson);
 		
 		int count=0;
 		
-		if(ff.Length >= 0){
-			JSONClass obj = JSON.Parse(ff).AsObject;
-			levelObject = obj;
+		if(levelsJson.Length >= 0){
+			levelObject = JSON.Parse(levelsJson).AsObject;
 		}
 		
 		print("pass level success : " + count);
@@ -411,8 +410,7 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 	
 	public System.Collections.IEnumerator IEUpdateEnergyTimer()
 	{
-		bool isLoop = true;
-		while(isLoop)
+		while(true)
 		{
 			int next = POLGameManager.Instance.RefreshFreeEnergyTimerAndGetNextTimeDuration();
 			Hashtable hash = new Hashtable();
@@ -432,10 +430,10 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 
 	public void SetupMusicSource() {
 		
-		Transform m = Instantiate(Resources.Load<Transform>("Music/bgm")) as Transform;
-		m.parent = transform;
+		Transform bgm = Instantiate(Resources.Load<Transform>("Music/bgm"));
+		bgm.parent = transform;
 		
-		audioManager = m.GetComponent<POLAudioManager>();
+		audioManager = bgm.GetComponent<POLAudioManager>();
 		
 		audioManager.audioSource.ignoreListenerVolume = true;
 		audioManager.audioSource.clip = audioManager.musicOpen;
@@ -457,19 +455,17 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 	
 	public void POLPopYouGetLightAndReward(int lightNum) {
 		
-		string yyyou = String.Format(GetTranslation("YOU_GET_X_LIGHTS"), lightNum);
+		string message = String.Format(GetTranslation("YOU_GET_X_LIGHTS"), lightNum);
 		
 		POLGameManager.Instance.playerData.numberOfLightBottle += lightNum;
 		NotificationCenter.DefaultCenter.PostNotification(this, "CoinsNumberChanged");
 		
-		POLPopoutController.CreatePopoutAlert(POLGameManager.GetTranslation("WOW!"), yyyou, POLPopoutController.PopoutWindowAlertType.ConfrimMessage, delegate( POLPopoutController popoutController, POLPopoutController.PopoutWindowAlertActionType actionType) {
+		POLPopoutController.CreatePopoutAlert(POLGameManager.GetTranslation("WOW!"), message, POLPopoutController.PopoutWindowAlertType.ConfrimMessage, delegate( POLPopoutController popoutController, POLPopoutController.PopoutWindowAlertActionType actionType) {
         }, "");
 	}
 	
-	public void POLCurrencyNotEnoughAlert(POLGameDataCenter.POLCurrencyType type = POLGameDataCenter.POLCurrencyType.POLCurrencyType_Light, bool toBuyValue = true) {
+	public void POLCurrencyNotEnoughAlert(POLGameDataCenter.POLCurrencyType type = POLGameDataCenter.POLCurrencyType.POLCurrencyType_Light, bool showToBuy = true) {
 		
-		
-		bool showToBuy = toBuyValue;
 		
 		
 		if (type == POLGameDataCenter.POLCurrencyType.POLCurrencyType_Light) {
@@ -530,17 +526,17 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 			returnValue = true;
 		}
 		else {
-			int ttt =  timeToday - lastRestTime;
+			int elapsedSec =  timeToday - lastRestTime;
 			
-			int num2Add = ttt / timeToRecoverEnergy;
+			int energyToAdd = elapsedSec / timeToRecoverEnergy;
 			
-			if (num2Add >= 1) {
+			if (energyToAdd >= 1) {
 				if (playerData != null) {
 					if (playerData.energy < maxNum) {
 						
-						playerData.energy = playerData.energy + num2Add;
+						playerData.energy = playerData.energy + energyToAdd;
 						playerData.energy = Mathf.Min(playerData.energy, maxNum);
-						PlayerPrefs.SetInt (resetTimeString, lastRestTime + num2Add * timeToRecoverEnergy);
+						PlayerPrefs.SetInt (resetTimeString, lastRestTime + energyToAdd * timeToRecoverEnergy);
 						returnValue = true;
 					}
 				}
@@ -572,7 +568,7 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 		
 		playerData.skins[0].owned = true;
 		if (playerData.challengeLevels.Count == 0) {
-			GDEChallengeLevelData newLevel = FindChallengeLevel(0);
+			FindChallengeLevel(0);
 		}
 		
 		playerData.skins[0].owned = true;
@@ -586,11 +582,11 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 		
 		if (playerData.tree.currentFruits == null) {
 			
-			List<int> nnn = new List<int>();
-			nnn.Add(0);
-			nnn.Add(0);
-			nnn.Add(0);
-			playerData.tree.currentFruits = nnn;
+			List<int> emptyFruits = new List<int>();
+			emptyFruits.Add(0);
+			emptyFruits.Add(0);
+			emptyFruits.Add(0);
+			playerData.tree.currentFruits = emptyFruits;
 			playerData.tree.Set_currentFruits();
 		}
 	}
@@ -616,9 +612,9 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 		
 		int rootIndex = sceneIndex * MaxNumberOfLevelsPerScene();
 		
-		GDELevelData data3 = FindLevel(new POLMapLevelInfo(rootIndex, 0));
+		GDELevelData firstLevel = FindLevel(new POLMapLevelInfo(rootIndex, 0));
 		
-		if (data3.state != POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.LOCKED)) {
+		if (firstLevel.state != POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.LOCKED)) {
 			return false;
 		}
 		
@@ -632,23 +628,21 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 	
 	public int GetLevelScene(int lv) {
 		
-		int ret = Math.Max((lv -1 ) / MaxNumberOfLevelsPerScene(), 0);
-		
-		return ret;
+		return Math.Max((lv -1 ) / MaxNumberOfLevelsPerScene(), 0);
 	}
 	
-	public int GetLastLevelIndexInScene(int s) {
+	public int GetLastLevelIndexInScene(int sceneIndex) {
 		int result = 1;
-		int min = s * MaxNumberOfLevelsPerScene();
-		int max = (s + 1) * MaxNumberOfLevelsPerScene();
+		int min = sceneIndex * MaxNumberOfLevelsPerScene();
+		int max = (sceneIndex + 1) * MaxNumberOfLevelsPerScene();
 		
 		for (int i = 0; i < playerData.levels.Count; i++) {
-			GDELevelData data2 = playerData.levels[i];
+			GDELevelData level = playerData.levels[i];
 			
-			if (data2.registered && data2.rootIndex >= min && data2.rootIndex < max) {
+			if (level.registered && level.rootIndex >= min && level.rootIndex < max) {
 				
-				if (data2.rootIndex > result) {
-					result = data2.rootIndex;
+				if (level.rootIndex > result) {
+					result = level.rootIndex;
 				}
 			}
 		}
@@ -660,9 +654,7 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 	
 	public string GetSceneNameLocalized(int sceneIndex) {
 		
-		string sss = sceneNames[sceneIndex];
-		
-		return GetTranslation(sss);
+		return GetTranslation(sceneNames[sceneIndex]);
 	}
 	
 	public void UpdateMusicAndSoundState() {
@@ -681,12 +673,12 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 		}
 	}
 
-	public static string GetTranslation(string s) {
-		string si = ScriptLocalization.Get(s);
-		if (si.Length == 0) {
-			si = s;
+	public static string GetTranslation(string key) {
+		string translation = ScriptLocalization.Get(key);
+		if (translation.Length == 0) {
+			translation = key;
 		}
-		return si;
+		return translation;
 	}
 	
 	public int GetMaxEnergyNum() {
