@@ -711,10 +711,10 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 		GDELevelData result = null;
 		
 		for (int i = 0; i < playerData.levels.Count; i++) {
-			GDELevelData li = playerData.levels[i];
+			GDELevelData level = playerData.levels[i];
 			
-			if (li.rootIndex == info.rootIndex && li.subIndex == info.subIndex) {
-				result = li;
+			if (level.rootIndex == info.rootIndex && level.subIndex == info.subIndex) {
+				result = level;
 			}
 		}
 		
@@ -738,10 +738,10 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 		GDEChallengeLevelData result = null;
 		
 		for (int i = 0; i < playerData.challengeLevels.Count; i++) {
-			GDEChallengeLevelData li = playerData.challengeLevels[i];
+			GDEChallengeLevelData level = playerData.challengeLevels[i];
 			
-			if (li.index == index) {
-				result = li;
+			if (level.index == index) {
+				result = level;
 			}
 		}
 		
@@ -762,12 +762,12 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 	}
 	
 	public bool isLevelUnlocked(int rootIndex, int subIndex) {
-		POLMapLevelInfo lev = new POLMapLevelInfo(rootIndex, subIndex);
-		GDELevelData data2 = FindLevel(lev);
+		POLMapLevelInfo levelInfo = new POLMapLevelInfo(rootIndex, subIndex);
+		GDELevelData level = FindLevel(levelInfo);
 		
 		bool levelIsUnlocked = false;
-		if(data2.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.FINISHED)||
-			data2.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.UNLOCKED)) {
+		if(level.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.FINISHED)||
+			level.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.UNLOCKED)) {
 			levelIsUnlocked = true;
 		}
 		
@@ -775,16 +775,16 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 	}
 	
 	public int GetFinishedLevelNumber() {
-		int maxv = 0;
+		int finishedNum = 0;
 		for (int i = 0; i < playerData.levels.Count; i++) {
-			GDELevelData data2 = playerData.levels[i];
+			GDELevelData level = playerData.levels[i];
 			
-			if (data2.registered && data2.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.FINISHED)) {
-				maxv ++;
+			if (level.registered && level.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.FINISHED)) {
+				finishedNum ++;
 			}
 		}
 		
-		return maxv;
+		return finishedNum;
 	}
 	
 	public int GetMaxStarNumForScene(int index) {
@@ -792,34 +792,34 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 		int min = 0 + MaxNumberOfLevelsPerScene() * index;
 		int max  = GetLastLevelIndexInScene(index);
 		
-		int getmax = 0;
+		int maxStars = 0;
 		for (int i = 0; i < playerData.levels.Count; i++) {
-			GDELevelData data2 = playerData.levels[i];
-			if (data2.registered && data2.rootIndex <= max && data2.rootIndex >= min) {
-				getmax += 3;
+			GDELevelData level = playerData.levels[i];
+			if (level.registered && level.rootIndex <= max && level.rootIndex >= min) {
+				maxStars += 3;
 			}
 		}
 		
-		if (getmax == 0) {
+		if (maxStars == 0) {
 			switch(index)
 			{
 			case 0 : 
-				getmax = 60 ;
+				maxStars = 60 ;
 			break;
 			case 1 :
-				getmax = 90;
+				maxStars = 90;
 			break;
 			case 2 :
-				getmax = 90;
+				maxStars = 90;
 			break;
 			case 3 :
-				getmax = 60;
+				maxStars = 60;
 			break;
 			default : break;
 			}
 		}
 		
-		return getmax;
+		return maxStars;
 	}
 	
 	public int GetCurrentStarNumForScene(int index) {
@@ -827,61 +827,61 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 		int min = 0 + MaxNumberOfLevelsPerScene() * index;
 		int max  = GetLastLevelIndexInScene(index);
 		
-		int getmax = 0;
+		int starNum = 0;
 		for (int i = 0; i < playerData.levels.Count; i++) {
-			GDELevelData data2 = playerData.levels[i];
-			if (data2.registered && data2.rootIndex <= max && data2.rootIndex >= min) {
-				getmax += data2.starNum;
+			GDELevelData level = playerData.levels[i];
+			if (level.registered && level.rootIndex <= max && level.rootIndex >= min) {
+				starNum += level.starNum;
 			}
 		}
 		
 
-		return getmax;
+		return starNum;
 	}
 	
 	public int GetAllStarNumForScene() {
 		
-		int getmax = 0;
+		int starNum = 0;
 		for (int i = 0; i < playerData.levels.Count; i++) {
-			GDELevelData data2 = playerData.levels[i];
-			if (data2.registered) {
-				getmax += data2.starNum;
+			GDELevelData level = playerData.levels[i];
+			if (level.registered) {
+				starNum += level.starNum;
 			}
 		}
 		
-		return getmax;
+		return starNum;
 	}
 	
 	public int GetStarRequireForScene(int index) {
 		
-		int getmax = 0;
+		int requiredStars = 0;
 		if (index == 1) {
-			getmax = 45;
+			requiredStars = 45;
 		}
 		else if (index == 2) {
-			getmax = 130;
+			requiredStars = 130;
 		}
 		else if (index == 3) {
-			getmax = 220;
+			requiredStars = 220;
 		}
-		return getmax;
+		return requiredStars;
 	}
 	
 	public bool isLevelFinished(int rootIndex, int subIndex) {
 		
-		POLMapLevelInfo lev = new POLMapLevelInfo(rootIndex, subIndex);
-		GDELevelData data2 = FindLevel(lev);
+		POLMapLevelInfo levelInfo = new POLMapLevelInfo(rootIndex, subIndex);
+		GDELevelData level = FindLevel(levelInfo);
 		
-		bool levelIsUnlocked = false;
-		if(data2.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.FINISHED)){
-			levelIsUnlocked = true;
+		bool levelIsFinished = false;
+		if(level.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.FINISHED)){
+			levelIsFinished = true;
 		}
 		
-		if (data2.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.PENDING_ENTER_MAP_TO_FINISH)) {
-			levelIsUnlocked = true;
+		if (level.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.PENDING_ENTER_MAP_TO_FINISH)) {
+			levelIsFinished = true;
 		}
 		
-		return levelIsUnlocked;
+		return levelIsFinished;
 	}
 	
 	public void SetCurrentLevel(POLMapLevelInfo lv) {
@@ -904,12 +904,12 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 				returnLevel = FindLevel(new POLMapLevelInfo(900, 0));
 				
 				
-				GDELevelData dd;
+				GDELevelData level;
 				
 				for (int i = 0; i < playerData.levels.Count; i++) {
-					dd = playerData.levels[i];
-					if (dd.rootIndex >= 900 && dd.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.FINISHED) && dd.rootIndex > returnLevel.rootIndex) {
-						returnLevel = dd;
+					level = playerData.levels[i];
+					if (level.rootIndex >= 900 && level.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.FINISHED) && level.rootIndex > returnLevel.rootIndex) {
+						returnLevel = level;
 					}
 				}
 			}
@@ -932,19 +932,19 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 		}
 		
 		if (isExist == false) {
-			GDEItemData itt = new GDEItemData(name);
-			itt.owned = own;
-			itt.name = name;
-			playerData.items.Add(itt);
+			GDEItemData newItem = new GDEItemData(name);
+			newItem.owned = own;
+			newItem.name = name;
+			playerData.items.Add(newItem);
 		}
 		playerData.Set_items();
 	}
 	
 	public GDEItemData GetItem(string name) {
 		
-		foreach (GDEItemData skill in playerData.items) {
-			if(skill.name.Equals(name)) {
-				return skill;
+		foreach (GDEItemData item in playerData.items) {
+			if(item.name.Equals(name)) {
+				return item;
 			}
 		}
 		return null;
@@ -962,10 +962,10 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 		}
 		
 		if (exist == false) {
-			GDEGameObjectStateRecordData newRoute = new GDEGameObjectStateRecordData(id);
-			newRoute.id = id;
-			newRoute.state = state;
-			playerData.gameObjects.Add(newRoute);
+			GDEGameObjectStateRecordData newRecord = new GDEGameObjectStateRecordData(id);
+			newRecord.id = id;
+			newRecord.state = state;
+			playerData.gameObjects.Add(newRecord);
 		}
 		
 		playerData.Set_gameObjects();
@@ -1003,9 +1003,9 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 	
 	public GDECharacterSkinData GetSkin(string name) {
 		
-		foreach (GDECharacterSkinData skill in playerData.skins) {
-			if(skill.name == name) {
-				return skill;
+		foreach (GDECharacterSkinData skin in playerData.skins) {
+			if(skin.name == name) {
+				return skin;
 			}
 		}
 		return null;
@@ -1019,258 +1019,258 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 		
 		bool owned = false;
 		
-		string ss = "Hat";
-		GDEItemData itt = new GDEItemData(ss);
-		itt.owned = owned;
-		itt.name = ss;
-		itt.isNew = true;
-		itt.des = ss + "_des";
-		itt.price = 0;
-		playerData.items.Add(itt);
+		string hatName = "Hat";
+		GDEItemData hat = new GDEItemData(hatName);
+		hat.owned = owned;
+		hat.name = hatName;
+		hat.isNew = true;
+		hat.des = hatName + "_des";
+		hat.price = 0;
+		playerData.items.Add(hat);
 		
 		
-		string cee = "Pocket Watch";
-		GDEItemData its = new GDEItemData(cee);
-		its.owned = owned;
-		its.name = cee;
-		its.des = "PocketWatch" + "_des";
-		its.price = 0;
-		playerData.items.Add(its);
-		
-
-		string sss = "Smoke Tube";
-		GDEItemData isss = new GDEItemData(sss);
-		isss.owned = owned;
-		isss.name = sss;
-		isss.des = "SmokeTube" + "_des";
-		isss.price = 0;
-		playerData.items.Add(isss);
+		string pocketWatchName = "Pocket Watch";
+		GDEItemData pocketWatch = new GDEItemData(pocketWatchName);
+		pocketWatch.owned = owned;
+		pocketWatch.name = pocketWatchName;
+		pocketWatch.des = "PocketWatch" + "_des";
+		pocketWatch.price = 0;
+		playerData.items.Add(pocketWatch);
 		
 
-		string hh = "Gloves";
-		GDEItemData ith = new GDEItemData(hh);
-		ith.owned = owned;
-		ith.name = hh;
-		ith.des = "Gloves" + "_des";
-		ith.price = 0;
-		playerData.items.Add(ith);
+		string smokeTubeName = "Smoke Tube";
+		GDEItemData smokeTube = new GDEItemData(smokeTubeName);
+		smokeTube.owned = owned;
+		smokeTube.name = smokeTubeName;
+		smokeTube.des = "SmokeTube" + "_des";
+		smokeTube.price = 0;
+		playerData.items.Add(smokeTube);
 		
 
-		string ll = "Glasses";
-		GDEItemData itl = new GDEItemData(ll);
-		itl.owned = owned;
-		itl.name = ll;
-		itl.des = ll + "_des";
-		itl.price = 0;
-		playerData.items.Add(itl);
+		string glovesName = "Gloves";
+		GDEItemData gloves = new GDEItemData(glovesName);
+		gloves.owned = owned;
+		gloves.name = glovesName;
+		gloves.des = "Gloves" + "_des";
+		gloves.price = 0;
+		playerData.items.Add(gloves);
 		
 
-		string bb = "Book";
-		GDEItemData itb = new GDEItemData(bb);
-		itb.owned = owned;
-		itb.name = bb;
-		itb.des = bb + "_des";
-		itb.price = 0;
-		playerData.items.Add(itb);
+		string glassesName = "Glasses";
+		GDEItemData glasses = new GDEItemData(glassesName);
+		glasses.owned = owned;
+		glasses.name = glassesName;
+		glasses.des = glassesName + "_des";
+		glasses.price = 0;
+		playerData.items.Add(glasses);
 		
 
-		string bbg = "Bag";
-		GDEItemData itbg = new GDEItemData(bbg);
-		itbg.owned = owned;
-		itbg.name = bbg;
-		itbg.des = bbg + "_des";
-		itbg.price = 0;
-		playerData.items.Add(itbg);
+		string bookName = "Book";
+		GDEItemData book = new GDEItemData(bookName);
+		book.owned = owned;
+		book.name = bookName;
+		book.des = bookName + "_des";
+		book.price = 0;
+		playerData.items.Add(book);
 		
 
-		string sll = "Scarf";
-		GDEItemData itsl = new GDEItemData(sll);
-		itsl.owned = owned;
-		itsl.name = sll;
-		itsl.des = sll + "_des";
-		itsl.price = 0;
-		playerData.items.Add(itsl);
-
-		string brr = "Bear";
-		GDEItemData itbr = new GDEItemData(brr);
-		itbr.owned = owned;
-		itbr.name = brr;
-		itbr.des = brr + "_des";
-		itbr.price = 0;
-		playerData.items.Add(itbr);
+		string bagName = "Bag";
+		GDEItemData bag = new GDEItemData(bagName);
+		bag.owned = owned;
+		bag.name = bagName;
+		bag.des = bagName + "_des";
+		bag.price = 0;
+		playerData.items.Add(bag);
 		
 
-		string ccr = "Crystal";
-		GDEItemData itcr = new GDEItemData(ccr);
-		itcr.owned = owned;
-		itcr.name = ccr;
-		itcr.des = ccr + "_des";
-		itcr.price = 0;
-		playerData.items.Add(itcr);
+		string scarfName = "Scarf";
+		GDEItemData scarf = new GDEItemData(scarfName);
+		scarf.owned = owned;
+		scarf.name = scarfName;
+		scarf.des = scarfName + "_des";
+		scarf.price = 0;
+		playerData.items.Add(scarf);
+
+		string bearName = "Bear";
+		GDEItemData bear = new GDEItemData(bearName);
+		bear.owned = owned;
+		bear.name = bearName;
+		bear.des = bearName + "_des";
+		bear.price = 0;
+		playerData.items.Add(bear);
 		
 
-		string crr = "ToyCar";
-		GDEItemData itrr = new GDEItemData(crr);
-		itrr.owned = owned;
-		itrr.name = crr;
-		itrr.des = crr + "_des";
-		itrr.price = 0;
-		playerData.items.Add(itrr);
+		string crystalName = "Crystal";
+		GDEItemData crystal = new GDEItemData(crystalName);
+		crystal.owned = owned;
+		crystal.name = crystalName;
+		crystal.des = crystalName + "_des";
+		crystal.price = 0;
+		playerData.items.Add(crystal);
 		
-		string bss = "Bottle";
-		GDEItemData itbss = new GDEItemData(bss);
-		itbss.owned = owned;
-		itbss.name = bss;
-		itbss.des = bss + "_des";
-		itbss.price = 0;
-		playerData.items.Add(itbss);
+
+		string toyCarName = "ToyCar";
+		GDEItemData toyCar = new GDEItemData(toyCarName);
+		toyCar.owned = owned;
+		toyCar.name = toyCarName;
+		toyCar.des = toyCarName + "_des";
+		toyCar.price = 0;
+		playerData.items.Add(toyCar);
 		
-		string bggs = "Crane";
-		GDEItemData itbggs = new GDEItemData(bggs);
-		itbggs.owned = owned;
-		itbggs.name = bggs;
-		itbggs.des = bggs + "_des";
-		itbggs.price = 0;
-		playerData.items.Add(itbggs);
+		string bottleName = "Bottle";
+		GDEItemData bottle = new GDEItemData(bottleName);
+		bottle.owned = owned;
+		bottle.name = bottleName;
+		bottle.des = bottleName + "_des";
+		bottle.price = 0;
+		playerData.items.Add(bottle);
 		
-		string fctf = "Feather";
-		GDEItemData fff = new GDEItemData(fctf);
-		fff.owned = owned;
-		fff.name = fctf;
-		fff.des = fctf + "_des";
-		fff.price = 0;
-		playerData.items.Add(fff);
+		string craneName = "Crane";
+		GDEItemData crane = new GDEItemData(craneName);
+		crane.owned = owned;
+		crane.name = craneName;
+		crane.des = craneName + "_des";
+		crane.price = 0;
+		playerData.items.Add(crane);
 		
-		string badg = "Badge";
-		GDEItemData itbsg = new GDEItemData(badg);
-		itbsg.owned = owned;
-		itbsg.name = badg;
-		itbsg.des = badg + "_des";
-		itbsg.price = 0;
-		playerData.items.Add(itbsg);
+		string featherName = "Feather";
+		GDEItemData feather = new GDEItemData(featherName);
+		feather.owned = owned;
+		feather.name = featherName;
+		feather.des = featherName + "_des";
+		feather.price = 0;
+		playerData.items.Add(feather);
 		
-		string es = "Teapot";
-		GDEItemData itts = new GDEItemData(es);
-		itts.owned = owned;
-		itts.name = es;
-		itts.des = es + "_des";
-		itts.price = 0;
-		playerData.items.Add(itts);
+		string badgeName = "Badge";
+		GDEItemData badge = new GDEItemData(badgeName);
+		badge.owned = owned;
+		badge.name = badgeName;
+		badge.des = badgeName + "_des";
+		badge.price = 0;
+		playerData.items.Add(badge);
 		
-		string gs = "Mushroom";
-		GDEItemData itts0 = new GDEItemData(gs);
-		itts0.owned = owned;
-		itts0.name = gs;
-		itts0.des = gs + "_des";
-		itts0.price = 0;
-		playerData.items.Add(itts0);
+		string teapotName = "Teapot";
+		GDEItemData teapot = new GDEItemData(teapotName);
+		teapot.owned = owned;
+		teapot.name = teapotName;
+		teapot.des = teapotName + "_des";
+		teapot.price = 0;
+		playerData.items.Add(teapot);
 		
-		string hps = "Coin";
-		GDEItemData itcc0 = new GDEItemData(hps);
-		itcc0.owned = owned;
-		itcc0.name = hps;
-		itcc0.des = hps + "_des";
-		itcc0.price = 0;
-		playerData.items.Add(itcc0);
+		string mushroomName = "Mushroom";
+		GDEItemData mushroom = new GDEItemData(mushroomName);
+		mushroom.owned = owned;
+		mushroom.name = mushroomName;
+		mushroom.des = mushroomName + "_des";
+		mushroom.price = 0;
+		playerData.items.Add(mushroom);
 		
-		string isss0 = "Key";
-		GDEItemData itsd = new GDEItemData(isss0);
-		itsd.owned = owned;
-		itsd.name = isss0;
-		itsd.des = isss0 + "_des";
-		itsd.price = 0;
-		playerData.items.Add(itsd);
+		string coinName = "Coin";
+		GDEItemData coin = new GDEItemData(coinName);
+		coin.owned = owned;
+		coin.name = coinName;
+		coin.des = coinName + "_des";
+		coin.price = 0;
+		playerData.items.Add(coin);
+		
+		string keyName = "Key";
+		GDEItemData key = new GDEItemData(keyName);
+		key.owned = owned;
+		key.name = keyName;
+		key.des = keyName + "_des";
+		key.price = 0;
+		playerData.items.Add(key);
 		
 		
-		string iss0 = "Cup";
-		GDEItemData itts02 = new GDEItemData(iss0);
-		itts02.owned = owned;
-		itts02.name = iss0;
-		itts02.des = iss0 + "_des";
-		itts02.price = 0;
-		playerData.items.Add(itts02);
+		string cupName = "Cup";
+		GDEItemData cup = new GDEItemData(cupName);
+		cup.owned = owned;
+		cup.name = cupName;
+		cup.des = cupName + "_des";
+		cup.price = 0;
+		playerData.items.Add(cup);
 		
 		// NEW ITEMS 2015.12.7
 		
-		string dgfgf = "CDBOX";
-		GDEItemData erere = new GDEItemData(dgfgf);
-		erere.owned = owned;
-		erere.name = dgfgf;
-		erere.des = dgfgf + "_des";
-		erere.price = 0;
-		playerData.items.Add(erere);
+		string cdBoxName = "CDBOX";
+		GDEItemData cdBox = new GDEItemData(cdBoxName);
+		cdBox.owned = owned;
+		cdBox.name = cdBoxName;
+		cdBox.des = cdBoxName + "_des";
+		cdBox.price = 0;
+		playerData.items.Add(cdBox);
 		
-		string dgfgf2 = "HANDBAG";
-		GDEItemData erere2 = new GDEItemData(dgfgf2);
-		erere2.owned = owned;
-		erere2.name = dgfgf2;
-		erere2.des = dgfgf2 + "_des";
-		erere2.price = 0;
-		playerData.items.Add(erere2);
+		string handbagName = "HANDBAG";
+		GDEItemData handbag = new GDEItemData(handbagName);
+		handbag.owned = owned;
+		handbag.name = handbagName;
+		handbag.des = handbagName + "_des";
+		handbag.price = 0;
+		playerData.items.Add(handbag);
 		
-		string dgfgf3 = "LUNCHBOX";
-		GDEItemData erere3 = new GDEItemData(dgfgf3);
-		erere3.owned = owned;
-		erere3.name = dgfgf3;
-		erere3.des = dgfgf3 + "_des";
-		erere3.price = 0;
-		playerData.items.Add(erere3);
+		string lunchboxName = "LUNCHBOX";
+		GDEItemData lunchbox = new GDEItemData(lunchboxName);
+		lunchbox.owned = owned;
+		lunchbox.name = lunchboxName;
+		lunchbox.des = lunchboxName + "_des";
+		lunchbox.price = 0;
+		playerData.items.Add(lunchbox);
 		
-		string dgfgf4 = "NEWSPAPER";
-		GDEItemData erere4 = new GDEItemData(dgfgf4);
-		erere4.owned = owned;
-		erere4.name = dgfgf4;
-		erere4.des = dgfgf4 + "_des";
-		erere4.price = 0;
-		playerData.items.Add(erere4);
+		string newspaperName = "NEWSPAPER";
+		GDEItemData newspaper = new GDEItemData(newspaperName);
+		newspaper.owned = owned;
+		newspaper.name = newspaperName;
+		newspaper.des = newspaperName + "_des";
+		newspaper.price = 0;
+		playerData.items.Add(newspaper);
 		
-		string dgfgf5 = "PERFUME";
-		GDEItemData erere5 = new GDEItemData(dgfgf5);
-		erere5.owned = owned;
-		erere5.name = dgfgf5;
-		erere5.des = dgfgf5 + "_des";
-		erere5.price = 0;
-		playerData.items.Add(erere5);
+		string perfumeName = "PERFUME";
+		GDEItemData perfume = new GDEItemData(perfumeName);
+		perfume.owned = owned;
+		perfume.name = perfumeName;
+		perfume.des = perfumeName + "_des";
+		perfume.price = 0;
+		playerData.items.Add(perfume);
 		
-		string dgfgf6 = "PHOTO1";
-		GDEItemData erere6 = new GDEItemData(dgfgf6);
-		erere6.owned = owned;
-		erere6.name = dgfgf6;
-		erere6.des = dgfgf6 + "_des";
-		erere6.price = 0;
-		playerData.items.Add(erere6);
+		string photo1Name = "PHOTO1";
+		GDEItemData photo1 = new GDEItemData(photo1Name);
+		photo1.owned = owned;
+		photo1.name = photo1Name;
+		photo1.des = photo1Name + "_des";
+		photo1.price = 0;
+		playerData.items.Add(photo1);
 		
-		string dgfgf7 = "PHOTO2";
-		GDEItemData erere7 = new GDEItemData(dgfgf7);
-		erere7.owned = owned;
-		erere7.name = dgfgf7;
-		erere7.des = dgfgf7 + "_des";
-		erere7.price = 0;
-		playerData.items.Add(erere7);
+		string photo2Name = "PHOTO2";
+		GDEItemData photo2 = new GDEItemData(photo2Name);
+		photo2.owned = owned;
+		photo2.name = photo2Name;
+		photo2.des = photo2Name + "_des";
+		photo2.price = 0;
+		playerData.items.Add(photo2);
 		
-		string dgfgf8 = "REDWINE";
-		GDEItemData erere8 = new GDEItemData(dgfgf8);
-		erere8.owned = owned;
-		erere8.name = dgfgf8;
-		erere8.des = dgfgf8 + "_des";
-		erere8.price = 0;
-		playerData.items.Add(erere8);
+		string redWineName = "REDWINE";
+		GDEItemData redWine = new GDEItemData(redWineName);
+		redWine.owned = owned;
+		redWine.name = redWineName;
+		redWine.des = redWineName + "_des";
+		redWine.price = 0;
+		playerData.items.Add(redWine);
 		
-		string dgfgf9 = "RING";
-		GDEItemData erere9 = new GDEItemData(dgfgf9);
-		erere9.owned = owned;
-		erere9.name = dgfgf9;
-		erere9.des = dgfgf9 + "_des";
-		erere9.price = 0;
-		playerData.items.Add(erere9);
+		string ringName = "RING";
+		GDEItemData ring = new GDEItemData(ringName);
+		ring.owned = owned;
+		ring.name = ringName;
+		ring.des = ringName + "_des";
+		ring.price = 0;
+		playerData.items.Add(ring);
 		
-		string dgfgf0 = "DBOTTLE";
-		GDEItemData erere0 = new GDEItemData(dgfgf0);
-		erere0.owned = owned;
-		erere0.name = dgfgf0;
-		erere0.des = dgfgf0 + "_des";
-		erere0.price = 0;
-		playerData.items.Add(erere0);
+		string dBottleName = "DBOTTLE";
+		GDEItemData dBottle = new GDEItemData(dBottleName);
+		dBottle.owned = owned;
+		dBottle.name = dBottleName;
+		dBottle.des = dBottleName + "_des";
+		dBottle.price = 0;
+		playerData.items.Add(dBottle);
 		
 		playerData.Set_items();
 	}
@@ -1313,13 +1313,13 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 		playerData.skills.Add(hpSkill4);
 		
 		string hp5 = "HP5";
-		GDESkillData hphpSkill4 = new GDESkillData(hp5);
-		hphpSkill4.owned = false;
-		hphpSkill4.des = "HP5_des";
-		hphpSkill4.name = hp5;
-		hphpSkill4.price = 1000;
-		hphpSkill4.currency2 = 0;
-		playerData.skills.Add(hphpSkill4);
+		GDESkillData hpSkill5 = new GDESkillData(hp5);
+		hpSkill5.owned = false;
+		hpSkill5.des = "HP5_des";
+		hpSkill5.name = hp5;
+		hpSkill5.price = 1000;
+		hpSkill5.currency2 = 0;
+		playerData.skills.Add(hpSkill5);
 		
 		
 		
@@ -1408,32 +1408,32 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 		playerData.challengeLevels.Clear();
 		playerData.Set_challengeLevels();
 		
-		string hp = "ENDLESS1";
-		GDEChallengeLevelData lv = new GDEChallengeLevelData(hp);
+		string levelName = "ENDLESS1";
+		GDEChallengeLevelData lv = new GDEChallengeLevelData(levelName);
 		lv.index = 0;
 		lv.state = -1;
 		lv.bestStep = 0;
 		lv.lastStep = 0;
 		playerData.challengeLevels.Add(lv);
 		
-		string hp2 = "ENDLESS2";
-		GDEChallengeLevelData lv2 = new GDEChallengeLevelData(hp2);
+		string levelName2 = "ENDLESS2";
+		GDEChallengeLevelData lv2 = new GDEChallengeLevelData(levelName2);
 		lv2.index = 1;
 		lv2.state = -1;
 		lv2.bestStep = 0;
 		lv2.lastStep = 0;
 		playerData.challengeLevels.Add(lv2);
 		
-		string hp3 = "ENDLESS3";
-		GDEChallengeLevelData lv3 = new GDEChallengeLevelData(hp3);
+		string levelName3 = "ENDLESS3";
+		GDEChallengeLevelData lv3 = new GDEChallengeLevelData(levelName3);
 		lv3.index = 2;
 		lv3.state = -1;
 		lv3.bestStep = 0;
 		lv3.lastStep = 0;
 		playerData.challengeLevels.Add(lv3);
 		
-		string hp4 = "ENDLESS4";
-		GDEChallengeLevelData lv4 = new GDEChallengeLevelData(hp4);
+		string levelName4 = "ENDLESS4";
+		GDEChallengeLevelData lv4 = new GDEChallengeLevelData(levelName4);
 		lv4.index = 3;
 		lv4.state = -1;
 		lv4.bestStep = 0;
@@ -1447,25 +1447,25 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 		
 		playerData.Set_gifts();
 		
-		string hp = "ChrisGIFT1";
-		GDEGiftData skill = new GDEGiftData(hp);
-		skill.levelIndex = 904;
-		skill.state = -1;
-		playerData.gifts.Add(skill);
+		string giftName1 = "ChrisGIFT1";
+		GDEGiftData gift1 = new GDEGiftData(giftName1);
+		gift1.levelIndex = 904;
+		gift1.state = -1;
+		playerData.gifts.Add(gift1);
 		playerData.Set_gifts();
 		
-		string hp2 = "ChrisGIFT2";
-		GDEGiftData skill2 = new GDEGiftData(hp2);
-		skill2.levelIndex = 909;
-		skill2.state = -1;
-		playerData.gifts.Add(skill2);
+		string giftName2 = "ChrisGIFT2";
+		GDEGiftData gift2 = new GDEGiftData(giftName2);
+		gift2.levelIndex = 909;
+		gift2.state = -1;
+		playerData.gifts.Add(gift2);
 		playerData.Set_gifts();
 		
-		string hp3 = "ChrisGIFT3";
-		GDEGiftData skill3 = new GDEGiftData(hp3);
-		skill3.levelIndex = 914;
-		skill3.state = -1;
-		playerData.gifts.Add(skill3);
+		string giftName3 = "ChrisGIFT3";
+		GDEGiftData gift3 = new GDEGiftData(giftName3);
+		gift3.levelIndex = 914;
+		gift3.state = -1;
+		playerData.gifts.Add(gift3);
 		playerData.Set_gifts();
 	}
 	
@@ -1473,126 +1473,126 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 		playerData.gifts.Clear();
 		playerData.Set_gifts();
 		
-		string hp = "GIFT1";
-		GDEGiftData skill = new GDEGiftData(hp);
-		skill.levelIndex = 3;
-		skill.state = -1;
-		playerData.gifts.Add(skill);
+		string giftName1 = "GIFT1";
+		GDEGiftData gift1 = new GDEGiftData(giftName1);
+		gift1.levelIndex = 3;
+		gift1.state = -1;
+		playerData.gifts.Add(gift1);
 		
-		string hp2 = "GIFT2";
-		GDEGiftData skill2 = new GDEGiftData(hp2);
-		skill2.levelIndex = 5;
-		skill2.state = -1;
-		playerData.gifts.Add(skill2);
+		string giftName2 = "GIFT2";
+		GDEGiftData gift2 = new GDEGiftData(giftName2);
+		gift2.levelIndex = 5;
+		gift2.state = -1;
+		playerData.gifts.Add(gift2);
 		
-		string hp3 = "GIFT3";
-		GDEGiftData skill3 = new GDEGiftData(hp3);
-		skill3.levelIndex = 8;
-		skill3.state = -1;
-		playerData.gifts.Add(skill3);
+		string giftName3 = "GIFT3";
+		GDEGiftData gift3 = new GDEGiftData(giftName3);
+		gift3.levelIndex = 8;
+		gift3.state = -1;
+		playerData.gifts.Add(gift3);
 		
-		string hp4 = "GIFT4";
-		GDEGiftData skill4 = new GDEGiftData(hp4);
-		skill4.levelIndex = 102;
-		skill4.state = -1;
-		playerData.gifts.Add(skill4);
+		string giftName4 = "GIFT4";
+		GDEGiftData gift4 = new GDEGiftData(giftName4);
+		gift4.levelIndex = 102;
+		gift4.state = -1;
+		playerData.gifts.Add(gift4);
 		
-		string hp5 = "GIFT5";
-		GDEGiftData skill5 = new GDEGiftData(hp5);
-		skill5.levelIndex = 104;
-		skill5.state = -1;
-		playerData.gifts.Add(skill5);
+		string giftName5 = "GIFT5";
+		GDEGiftData gift5 = new GDEGiftData(giftName5);
+		gift5.levelIndex = 104;
+		gift5.state = -1;
+		playerData.gifts.Add(gift5);
 		
-		string hp6 = "GIFT6";
-		GDEGiftData skill6 = new GDEGiftData(hp6);
-		skill6.levelIndex = 107;
-		skill6.state = -1;
-		playerData.gifts.Add(skill6);
+		string giftName6 = "GIFT6";
+		GDEGiftData gift6 = new GDEGiftData(giftName6);
+		gift6.levelIndex = 107;
+		gift6.state = -1;
+		playerData.gifts.Add(gift6);
 		
-		string hp7 = "GIFT7";
-		GDEGiftData skill7 = new GDEGiftData(hp7);
-		skill7.levelIndex = 110;
-		skill7.state = -1;
-		playerData.gifts.Add(skill7);
+		string giftName7 = "GIFT7";
+		GDEGiftData gift7 = new GDEGiftData(giftName7);
+		gift7.levelIndex = 110;
+		gift7.state = -1;
+		playerData.gifts.Add(gift7);
 		
-		string hp8 = "GIFT8";
-		GDEGiftData skill8 = new GDEGiftData(hp8);
-		skill8.levelIndex = 111;
-		skill8.state = -1;
-		playerData.gifts.Add(skill8);
+		string giftName8 = "GIFT8";
+		GDEGiftData gift8 = new GDEGiftData(giftName8);
+		gift8.levelIndex = 111;
+		gift8.state = -1;
+		playerData.gifts.Add(gift8);
 		
-		string hp9 = "GIFT9";
-		GDEGiftData skill9 = new GDEGiftData(hp9);
-		skill9.levelIndex = 114;
-		skill9.state = -1;
-		playerData.gifts.Add(skill9);
+		string giftName9 = "GIFT9";
+		GDEGiftData gift9 = new GDEGiftData(giftName9);
+		gift9.levelIndex = 114;
+		gift9.state = -1;
+		playerData.gifts.Add(gift9);
 		
-		string hp0 = "GIFT10";
-		GDEGiftData skill0 = new GDEGiftData(hp0);
-		skill0.levelIndex = 116;
-		skill0.state = -1;
-		playerData.gifts.Add(skill0);
+		string giftName10 = "GIFT10";
+		GDEGiftData gift10 = new GDEGiftData(giftName10);
+		gift10.levelIndex = 116;
+		gift10.state = -1;
+		playerData.gifts.Add(gift10);
 		
-		string hp11 = "GIFT11";
-		GDEGiftData skill11 = new GDEGiftData(hp11);
-		skill11.levelIndex = 204;
-		skill11.state = -1;
-		playerData.gifts.Add(skill11);
+		string giftName11 = "GIFT11";
+		GDEGiftData gift11 = new GDEGiftData(giftName11);
+		gift11.levelIndex = 204;
+		gift11.state = -1;
+		playerData.gifts.Add(gift11);
 		
-		string hp12 = "GIFT12";
-		GDEGiftData skill12 = new GDEGiftData(hp12);
-		skill12.levelIndex = 209;
-		skill12.state = -1;
-		playerData.gifts.Add(skill12);
+		string giftName12 = "GIFT12";
+		GDEGiftData gift12 = new GDEGiftData(giftName12);
+		gift12.levelIndex = 209;
+		gift12.state = -1;
+		playerData.gifts.Add(gift12);
 		
-		string hp13 = "GIFT13";
-		GDEGiftData skill13 = new GDEGiftData(hp13);
-		skill13.levelIndex = 212;
-		skill13.state = -1;
-		playerData.gifts.Add(skill13);
+		string giftName13 = "GIFT13";
+		GDEGiftData gift13 = new GDEGiftData(giftName13);
+		gift13.levelIndex = 212;
+		gift13.state = -1;
+		playerData.gifts.Add(gift13);
 		
-		string hp14 = "GIFT14";
-		GDEGiftData skill14 = new GDEGiftData(hp14);
-		skill14.levelIndex = 214;
-		skill14.state = -1;
-		playerData.gifts.Add(skill14);
+		string giftName14 = "GIFT14";
+		GDEGiftData gift14 = new GDEGiftData(giftName14);
+		gift14.levelIndex = 214;
+		gift14.state = -1;
+		playerData.gifts.Add(gift14);
 		
-		string hp15 = "GIFT15";
-		GDEGiftData skill15 = new GDEGiftData(hp15);
-		skill15.levelIndex = 215;
-		skill15.state = -1;
-		playerData.gifts.Add(skill15);
+		string giftName15 = "GIFT15";
+		GDEGiftData gift15 = new GDEGiftData(giftName15);
+		gift15.levelIndex = 215;
+		gift15.state = -1;
+		playerData.gifts.Add(gift15);
 		
-		string hp16 = "GIFT16";
-		GDEGiftData skill16 = new GDEGiftData(hp16);
-		skill16.levelIndex = 302;
-		skill16.state = -1;
-		playerData.gifts.Add(skill16);
+		string giftName16 = "GIFT16";
+		GDEGiftData gift16 = new GDEGiftData(giftName16);
+		gift16.levelIndex = 302;
+		gift16.state = -1;
+		playerData.gifts.Add(gift16);
 		
 		
-		string hp17 = "GIFT17";
-		GDEGiftData skill17 = new GDEGiftData(hp17);
-		skill17.levelIndex = 305;
-		skill17.state = -1;
-		playerData.gifts.Add(skill17);
+		string giftName17 = "GIFT17";
+		GDEGiftData gift17 = new GDEGiftData(giftName17);
+		gift17.levelIndex = 305;
+		gift17.state = -1;
+		playerData.gifts.Add(gift17);
 		
-		string hp18 = "GIFT18";
-		GDEGiftData skill18 = new GDEGiftData(hp18);
-		skill18.levelIndex = 306;
-		skill18.state = -1;
-		playerData.gifts.Add(skill18);
+		string giftName18 = "GIFT18";
+		GDEGiftData gift18 = new GDEGiftData(giftName18);
+		gift18.levelIndex = 306;
+		gift18.state = -1;
+		playerData.gifts.Add(gift18);
 		
-		string hp19 = "GIFT19";
-		GDEGiftData skill19 = new GDEGiftData(hp19);
-		skill19.levelIndex = 309;
-		skill19.state = -1;
-		playerData.gifts.Add(skill19);
+		string giftName19 = "GIFT19";
+		GDEGiftData gift19 = new GDEGiftData(giftName19);
+		gift19.levelIndex = 309;
+		gift19.state = -1;
+		playerData.gifts.Add(gift19);
 		
-		string hp20 = "GIFT20";
-		GDEGiftData skill20 = new GDEGiftData(hp20);
-		skill20.levelIndex = 312;
-		skill20.state = -1;
-		playerData.gifts.Add(skill20);
+		string giftName20 = "GIFT20";
+		GDEGiftData gift20 = new GDEGiftData(giftName20);
+		gift20.levelIndex = 312;
+		gift20.state = -1;
+		playerData.gifts.Add(gift20);
 		
 
 		
@@ -1632,25 +1632,25 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 				playerData.tree.currentFruits.Add(0);
 			}
 			
-			int fruitNumTemp = 0;
+			int addedFruitNum = 0;
 			
 			for (int i = 0; i < playerData.tree.currentFruits.Count; i ++) {
 				
-				int fV = playerData.tree.currentFruits[i];
+				int fruitState = playerData.tree.currentFruits[i];
 				
-				if (fV == 0 && fruitNumTemp < fruitNum) {
+				if (fruitState == 0 && addedFruitNum < fruitNum) {
 					playerData.tree.currentFruits[i] = 1;
-					fruitNumTemp ++;
+					addedFruitNum ++;
 				}
 				
 			}
 			
-			if (fruitNumTemp > 0) {
-				playerData.tree.currentGrowNum += fruitNumTemp;
+			if (addedFruitNum > 0) {
+				playerData.tree.currentGrowNum += addedFruitNum;
 				playerData.tree.Set_currentFruits();
 			}
 
-			return fruitNumTemp;
+			return addedFruitNum;
 		}
 		
 		return 0;
@@ -1662,9 +1662,9 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 		
 		for (int i = 0; i < playerData.tree.currentFruits.Count; i ++) {
 				
-				int fV = playerData.tree.currentFruits[i];
+				int fruitState = playerData.tree.currentFruits[i];
 				
-				if (fV == 0 && i < maxFruitNum) {
+				if (fruitState == 0 && i < maxFruitNum) {
 					return i;
 				}
 				
@@ -1690,17 +1690,17 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 			CheckCharacterData();
 		}
 		
-		int tt = 0;
+		int addEnergy = 0;
 		for (int i = 0; i < POLGameManager.Instance.characterListResult.Count; i ++) {
 			
-			GDECharacterSkinData itm = playerData.skins[i];
+			GDECharacterSkinData skin = playerData.skins[i];
 			
-			if (itm.skillType != null && itm.skillType.Contains("energy") && itm.owned) {
-				tt += 1;
+			if (skin.skillType != null && skin.skillType.Contains("energy") && skin.owned) {
+				addEnergy += 1;
 			}
 		}
 		
-		return tt;
+		return addEnergy;
 	}
 	
 	void OnGetSubscriptionFail()
@@ -1765,18 +1765,18 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 	
 	public void CheckCharacterData() {
 		
-		TextAsset csvLocalizations = (TextAsset) Resources.Load("Data/characters");	
+		TextAsset charactersCsv = (TextAsset) Resources.Load("Data/characters");	
 		
-		List<string[]> result = LocalizationReader.ReadCSV(csvLocalizations.text);
+		List<string[]> result = LocalizationReader.ReadCSV(charactersCsv.text);
 	
 		characterListResult = ROHelper.ConvertCsvListToDictWithAttributes(result);
 		
 		while (playerData.skins.Count < characterListResult.Count) {
 			
-			string itemName = "" + playerData.skins.Count + "CHARACTER_SKIN";
-			GDECharacterSkinData itt = new GDECharacterSkinData(itemName);
+			string skinName = "" + playerData.skins.Count + "CHARACTER_SKIN";
+			GDECharacterSkinData newSkin = new GDECharacterSkinData(skinName);
 			
-			playerData.skins.Add(itt);
+			playerData.skins.Add(newSkin);
 		}
 		
 		playerData.Set_skins();
@@ -1786,9 +1786,9 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 			
 			var dict = characterListResult[i];
 			
-			GDECharacterSkinData itt1 = playerData.skins[i];
+			GDECharacterSkinData skin = playerData.skins[i];
 			
-			POLGameDataCenter.ParseCharacterData(dict, itt1);
+			POLGameDataCenter.ParseCharacterData(dict, skin);
 		}
 		
 		playerData.Set_skins();
@@ -1806,9 +1806,9 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 	
 	public void CheckGiftData() {
 		
-		TextAsset csvLocalizations = (TextAsset) Resources.Load("Data/giftbox");	
+		TextAsset giftboxCsv = (TextAsset) Resources.Load("Data/giftbox");	
 		
-		List<string[]> result = LocalizationReader.ReadCSV(csvLocalizations.text);
+		List<string[]> result = LocalizationReader.ReadCSV(giftboxCsv.text);
 	
 		List<Dictionary<string,string>> giftResult = ROHelper.ConvertCsvListToDictWithAttributes(result);
 		
@@ -1820,11 +1820,9 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 			
 			int levelIndex = ROHelper.ParseInt(dict["levelIndex"]);
 			
-			GDEGiftData exter = null;
+			GDEGiftData existingGift = FindGift(levelIndex);
 			
-			exter = FindGift(levelIndex);
-			
-			if (exter == null) {
+			if (existingGift == null) {
 				GDEGiftData newGift = new GDEGiftData("GIFT" + levelIndex);
 				newGift.levelIndex = levelIndex;
 				newGift.state = -1;
@@ -1842,9 +1840,9 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 	
 	public void CheckItemsData() {
 		
-		TextAsset csvLocalizations = (TextAsset) Resources.Load("Data/items");	
+		TextAsset itemsCsv = (TextAsset) Resources.Load("Data/items");	
 		
-		List<string[]> result = LocalizationReader.ReadCSV(csvLocalizations.text);
+		List<string[]> result = LocalizationReader.ReadCSV(itemsCsv.text);
 	
 	itemsListResult = ROHelper.ConvertCsvListToDictWithAttributes(result);
 		
@@ -1856,18 +1854,16 @@ public class POLGameManager : PersistentSingleton<POLGameManager> {
 			
 			string name = dict["name"];
 			
-			GDEItemData exter = null;
+			GDEItemData item = GetItem(name);
 			
-			exter = GetItem(name);
-			
-			if (exter == null) {
-				exter = new GDEItemData("ITEM_" + name);
-				exter.owned = false;
-				exter.name = name;
-				exter.isNew = false;
-				exter.des = dict["des"];
+			if (item == null) {
+				item = new GDEItemData("ITEM_" + name);
+				item.owned = false;
+				item.name = name;
+				item.isNew = false;
+				item.des = dict["des"];
 				
-				playerData.items.Add(exter);
+				playerData.items.Add(item);
 				
 				needToSave = true;
 			}
