@@ -218,15 +218,14 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 		}
 
 		bool showedTut = false;
-		GameDataEditor.GDELevelData levelData0 = PersistentSingleton<POLGameManager>.Instance.FindLevel(new POLMapLevelInfo(POLGameDataCenter.GetLevelIndexToShowGameSkillAndOtherUI(), 0));
-		if (levelData0.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.FINISHED))
+		GameDataEditor.GDELevelData skillUILevelData = PersistentSingleton<POLGameManager>.Instance.FindLevel(new POLMapLevelInfo(POLGameDataCenter.GetLevelIndexToShowGameSkillAndOtherUI(), 0));
+		if (skillUILevelData.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.FINISHED))
 		{
 			
-			string varStr_showTut = "showSettingsUIStr";
-			int varInt_displayedTut = PlayerPrefs.GetInt(varStr_showTut, 0);
-			if (varInt_displayedTut == 0)
+			string tutShownKey = "showSettingsUIStr";
+			if (PlayerPrefs.GetInt(tutShownKey, 0) == 0)
 			{
-				PlayerPrefs.SetInt(varStr_showTut, 1);
+				PlayerPrefs.SetInt(tutShownKey, 1);
 				if (!POLGameManager.isChristmasContentAvailable)
 				{
 					introPanel.StartTut(tutSettings_no_endless_no_christmas);
@@ -244,14 +243,13 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 
 		if (!showedTut)
 		{
-			GameDataEditor.GDELevelData levelData2 = PersistentSingleton<POLGameManager>.Instance.FindLevel(new POLMapLevelInfo(POLGameDataCenter.GetLevelIndexToShowLightTree(), 0));
-			if (levelData2.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.FINISHED))
+			GameDataEditor.GDELevelData treeLevelData = PersistentSingleton<POLGameManager>.Instance.FindLevel(new POLMapLevelInfo(POLGameDataCenter.GetLevelIndexToShowLightTree(), 0));
+			if (treeLevelData.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.FINISHED))
 			{
-				string varStr_showTut = "showTreeUIStr";
-				int varInt_displayedTut = PlayerPrefs.GetInt(varStr_showTut, 0);
-				if (varInt_displayedTut == 0)
+				string tutShownKey = "showTreeUIStr";
+				if (PlayerPrefs.GetInt(tutShownKey, 0) == 0)
 				{
-					PlayerPrefs.SetInt(varStr_showTut, 1);
+					PlayerPrefs.SetInt(tutShownKey, 1);
 					introPanel.StartTut(tutTree);
 					showedTut = true;
 				}
@@ -320,7 +318,7 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 		}
 
 		button.gameObject.transform.localScale = new Vector3(0.4f, 0.4f, 0.4f);
-		button.GetComponent<POLGiftButton>().RefreshState();
+		button.RefreshState();
 		Image img = GetLevelButtonByRootIndex(button.rootIndex).gift.GetComponent<Image>();
 		img.sprite = giftStatuSprites[2];
 		img.GetComponent<Button>().enabled = false;
@@ -351,7 +349,7 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 		control.charTransform.gameObject.SetActive(false);
 		PersistentSingleton<POLGameManager>.Instance.playerData.currency2 += money;
 		PersistentSingleton<POLGameManager>.Instance.playerData.energy += energy;
-		PersistentSingleton<POLGameManager>.Instance.playerData.numberOfLightBottle = UnityEngine.Mathf.FloorToInt(button.rewardScalor * PersistentSingleton<POLGameManager>.Instance.playerData.numberOfLightBottle) + 1;
+		PersistentSingleton<POLGameManager>.Instance.playerData.numberOfLightBottle = Mathf.FloorToInt(button.rewardScalor * PersistentSingleton<POLGameManager>.Instance.playerData.numberOfLightBottle) + 1;
 
 		StartCoroutine(IEShowRewardResult());
 	}
@@ -367,7 +365,7 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 		}
 
 		button.gameObject.transform.localScale = new Vector3(0.4f, 0.4f, 0.4f);
-		button.GetComponent<POLGiftButton>().RefreshState();
+		button.RefreshState();
 
 		Image img = GetLevelButtonByRootIndex(button.rootIndex).gift.GetComponent<Image>();
 		img.sprite = chrisGiftStatuSprites[2];
@@ -379,26 +377,26 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 		GameDataEditor.GDECharacterSkinData rewardSkin = null;
 		List<GameDataEditor.GDECharacterSkinData> characterList = new List<GameDataEditor.GDECharacterSkinData>(PersistentSingleton<POLGameManager>.Instance.playerData.skins);
 
-		int neat = -1;
+		int rewardSkinIndex = -1;
 		if (button.rootIndex == 904)
 		{
-			neat = 26;
+			rewardSkinIndex = 26;
 		}
 		else
 		if (button.rootIndex == 909)
 		{
-			neat = 27;
+			rewardSkinIndex = 27;
 		}
 		else
 		if (button.rootIndex == 914)
 		{
-			neat = 25;
+			rewardSkinIndex = 25;
 		}
 
 		for (int i = 0; i < characterList.Count; i++)
 		{
 			GameDataEditor.GDECharacterSkinData skin = characterList[i];
-			if (neat == i)
+			if (rewardSkinIndex == i)
 			{
 				rewardSkin = skin;
 				break;
@@ -419,7 +417,7 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 		rewardSkin.owned = true;
 		PersistentSingleton<POLGameManager>.Instance.playerData.Set_skins();
 
-		PersistentSingleton<POLGameManager>.Instance.playerData.selectedSkinIndex = neat;
+		PersistentSingleton<POLGameManager>.Instance.playerData.selectedSkinIndex = rewardSkinIndex;
 
 
 		StartCoroutine(IEShowRewardResult());
@@ -442,26 +440,26 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 			GameDataEditor.GDECharacterSkinData rewardSkin = null;
 			List<GameDataEditor.GDECharacterSkinData> characterList = new List<GameDataEditor.GDECharacterSkinData>(PersistentSingleton<POLGameManager>.Instance.playerData.skins);
 
-			int neat = -1;
+			int rewardSkinIndex = -1;
 			if (button.rootIndex == 904)
 			{
-				neat = 26;
+				rewardSkinIndex = 26;
 			}
 			else
 			if (button.rootIndex == 909)
 			{
-				neat = 27;
+				rewardSkinIndex = 27;
 			}
 			else
 			if (button.rootIndex == 914)
 			{
-				neat = 25;
+				rewardSkinIndex = 25;
 			}
 		
 			for (int i = 0; i < characterList.Count; i++)
 			{
 				GameDataEditor.GDECharacterSkinData skin = characterList[i];
-				if (neat == i)
+				if (rewardSkinIndex == i)
 				{
 					rewardSkin = skin;
 					break;
@@ -504,7 +502,7 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 	{
 		while (true)
 		{
-			int next = PersistentSingleton<POLGameManager>.Instance.RefreshFreeEnergyTimerAndGetNextTimeDuration();
+			PersistentSingleton<POLGameManager>.Instance.RefreshFreeEnergyTimerAndGetNextTimeDuration();
 
 			yield return new WaitForSeconds(1);
 		}
@@ -570,7 +568,7 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 		}
 	}
 
-	public void ChangeSceneButtonTapped(int va)
+	public void ChangeSceneButtonTapped(int sceneIndex)
 	{
 		POLPopoutController.CreatePopoutAlert(string.Empty, "OTHER SCENE IS NOT AVAILABLE RIGHT NOW", POLPopoutController.PopoutWindowAlertType.ConfrimMessage, (a, b) =>
 			{
@@ -628,9 +626,8 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 
 	public void Debug_UnlockAll()
 	{
-		int sceneIndex = currentSceneIndex;
 		int minLoopIndex = currentSceneIndex * PersistentSingleton<POLGameManager>.Instance.MaxNumberOfLevelsPerScene();
-		int maxLoopIndex = PersistentSingleton<POLGameManager>.Instance.GetLastLevelIndexInScene(sceneIndex);
+		int maxLoopIndex = PersistentSingleton<POLGameManager>.Instance.GetLastLevelIndexInScene(currentSceneIndex);
 
 
 		GameDataEditor.GDEPlayerDataData playerData = PersistentSingleton<POLGameManager>.Instance.playerData;
@@ -760,9 +757,9 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 			lastScrollOffset = scrollRect.content.position;
 		}
 
-		Vector2 newViewPonsition = (Vector2)scrollRect.content.position - lastScrollOffset;
+		Vector2 scrollDelta = (Vector2)scrollRect.content.position - lastScrollOffset;
 
-		cloudTransfrom.GetComponent<POLUICloudBox>().UpdateCloudsByX(newViewPonsition.x * 0.4F);
+		cloudTransfrom.GetComponent<POLUICloudBox>().UpdateCloudsByX(scrollDelta.x * 0.4F);
 
 		lastScrollOffset = scrollRect.content.position;
 	}
@@ -811,13 +808,13 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 		if (willIntroToNextScene && currentSceneIndex < 3)
 		{
 			int toIndex = currentSceneIndex + 1;
-			int star_req = PersistentSingleton<POLGameManager>.Instance.GetStarRequireForScene(toIndex);
-			int star_ha = PersistentSingleton<POLGameManager>.Instance.GetAllStarNumForScene();
-			if (star_ha < star_req)
+			int starsRequired = PersistentSingleton<POLGameManager>.Instance.GetStarRequireForScene(toIndex);
+			int starsOwned = PersistentSingleton<POLGameManager>.Instance.GetAllStarNumForScene();
+			if (starsOwned < starsRequired)
 			{
 				if (PersistentSingleton<POLGameManager>.Instance.finishedButNotDoneSceneIndex != currentSceneIndex) {
 					PersistentSingleton<POLGameManager>.Instance.finishedButNotDoneSceneIndex = currentSceneIndex;
-					POLPopoutController.CreatePopoutMessage(string.Format(POLGameManager.GetTranslation("FINISH SCENE BUT NEED STAR {0}"), star_req - star_ha), null);
+					POLPopoutController.CreatePopoutMessage(string.Format(POLGameManager.GetTranslation("FINISH SCENE BUT NEED STAR {0}"), starsRequired - starsOwned), null);
 				}
 			}
 			else
@@ -881,9 +878,9 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 
 		starText.text = PersistentSingleton<POLGameManager>.Instance.GetAllStarNumForScene() + string.Empty;
 
-		float yyy = 450;
-		float sizediff = canvas.GetComponent<RectTransform>().sizeDelta.y / yyy;
-		scrollRect.content.localScale = new Vector2(sizediff, sizediff);
+		float mapContentHeight = 450;
+		float contentScale = canvas.GetComponent<RectTransform>().sizeDelta.y / mapContentHeight;
+		scrollRect.content.localScale = new Vector2(contentScale, contentScale);
 
 		if (PersistentSingleton<POLGameManager>.Instance.lightToReward > 0)
 		{
@@ -918,14 +915,14 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 
 	public void CheckUnlockSceneByStarNum(int index)
 	{
-		GameDataEditor.GDELevelData levelData1 = PersistentSingleton<POLGameManager>.Instance.FindLevel(new POLMapLevelInfo(PersistentSingleton<POLGameManager>.Instance.GetLastLevelIndexInScene(index - 1), 0));
-		GameDataEditor.GDELevelData levelData2 = PersistentSingleton<POLGameManager>.Instance.FindLevel(new POLMapLevelInfo((index) * PersistentSingleton<POLGameManager>.Instance.MaxNumberOfLevelsPerScene(), 0));
-		if (levelData1.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.FINISHED) &&
-			levelData2.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.LOCKED))
+		GameDataEditor.GDELevelData previousSceneLastLevel = PersistentSingleton<POLGameManager>.Instance.FindLevel(new POLMapLevelInfo(PersistentSingleton<POLGameManager>.Instance.GetLastLevelIndexInScene(index - 1), 0));
+		GameDataEditor.GDELevelData sceneFirstLevel = PersistentSingleton<POLGameManager>.Instance.FindLevel(new POLMapLevelInfo((index) * PersistentSingleton<POLGameManager>.Instance.MaxNumberOfLevelsPerScene(), 0));
+		if (previousSceneLastLevel.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.FINISHED) &&
+			sceneFirstLevel.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.LOCKED))
 		{
-			int star_req = PersistentSingleton<POLGameManager>.Instance.GetStarRequireForScene(index);
-			int star_ha = PersistentSingleton<POLGameManager>.Instance.GetAllStarNumForScene();
-			if (star_ha >= star_req)
+			int starsRequired = PersistentSingleton<POLGameManager>.Instance.GetStarRequireForScene(index);
+			int starsOwned = PersistentSingleton<POLGameManager>.Instance.GetAllStarNumForScene();
+			if (starsOwned >= starsRequired)
 			{
 				introToNextScenePop = POLPopoutController.CreatePopoutAlert(string.Empty, POLGameManager.GetTranslation("UNLOCK_NEW_CHAPTER"), POLPopoutController.PopoutWindowAlertType.ConfrimMessage, (a, b) =>
 					{
@@ -965,15 +962,15 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 		bool newCharacter = false;
 		for (int i = 0; i < PersistentSingleton<POLGameManager>.Instance.characterListResult.Count; i++)
 		{
-			GameDataEditor.GDECharacterSkinData skilldata = PersistentSingleton<POLGameManager>.Instance.playerData.skins[i];
-			if (skilldata.currency2 > 0)
+			GameDataEditor.GDECharacterSkinData skinData = PersistentSingleton<POLGameManager>.Instance.playerData.skins[i];
+			if (skinData.currency2 > 0)
 			{
-				if (!skilldata.owned && skilldata.currency2 <= PersistentSingleton<POLGameManager>.Instance.playerData.currency2)
+				if (!skinData.owned && skinData.currency2 <= PersistentSingleton<POLGameManager>.Instance.playerData.currency2)
 				{
 					newCharacter = true;
 				}
 			}
-			else if (!skilldata.owned && skilldata.price > 0 && skilldata.price <= PersistentSingleton<POLGameManager>.Instance.playerData.numberOfLightBottle)
+			else if (!skinData.owned && skinData.price > 0 && skinData.price <= PersistentSingleton<POLGameManager>.Instance.playerData.numberOfLightBottle)
 			{
 				newCharacter = true;
 			}
@@ -1062,8 +1059,7 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 	
 		for (int k = 0; k < mapButtons.Count; k++)
 		{
-			POLMapButton mapB = mapButtons[k];
-			mapB.UpdateButtonState();
+			mapButtons[k].UpdateButtonState();
 		}
 	}
 
@@ -1197,7 +1193,7 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 			//new hint
 			if (levelData.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.UNLOCKED))
 			{
-				Transform t = Instantiate(mapIndicatorArrow, mapB.transform.position, Quaternion.identity) as Transform;
+				Transform t = Instantiate(mapIndicatorArrow, mapB.transform.position, Quaternion.identity);
 				t.parent = mapB.transform;
 				t.localScale = Vector3.one;
 				t.localPosition = new Vector3(0, 0, 0);
@@ -1293,12 +1289,12 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 			float screenWidth = canvas.GetComponent<RectTransform>().rect.size.x / 2;
 			print("screen width is " + screenWidth);
 
-			float xxxx2 = -pos.x + screenWidth;
-			xxxx2 = Mathf.Min(xxxx2, 0);
+			float contentX = -pos.x + screenWidth;
+			contentX = Mathf.Min(contentX, 0);
 
 			print("width is " + scrollRect.content.rect.width);
-			xxxx2 = Mathf.Max(xxxx2, -scrollRect.content.rect.width + screenWidth * 2);
-			scrollRect.content.GetComponent<RectTransform>().anchoredPosition = new Vector2(xxxx2, 0);
+			contentX = Mathf.Max(contentX, -scrollRect.content.rect.width + screenWidth * 2);
+			scrollRect.content.anchoredPosition = new Vector2(contentX, 0);
 
 			PersistentSingleton<POLGameManager>.Instance.playingLevelName = GetLevelButton(currentSelectedLevel).overideToLevelName;
 
@@ -1394,14 +1390,14 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 			case -1:
 				{
 
-					int lastlevelin = PersistentSingleton<POLGameManager>.Instance.GetLastLevelIndexInScene(currentSceneIndex);
+					int lastLevelIndex = PersistentSingleton<POLGameManager>.Instance.GetLastLevelIndexInScene(currentSceneIndex);
 
-					print("GetLastLevelIndexInScene is " + lastlevelin);
-					if (GetLevelButtonByRootIndex(lastlevelin) != null)
+					print("GetLastLevelIndexInScene is " + lastLevelIndex);
+					if (GetLevelButtonByRootIndex(lastLevelIndex) != null)
 					{
-						POLMapButton button = GetLevelButtonByRootIndex(lastlevelin);
-						GameDataEditor.GDELevelData llevelData = PersistentSingleton<POLGameManager>.Instance.FindLevel(new POLMapLevelInfo(button.levelRootIndex, button.levelSubIndex));
-						if (llevelData.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.FINISHED))
+						POLMapButton button = GetLevelButtonByRootIndex(lastLevelIndex);
+						GameDataEditor.GDELevelData lastLevelData = PersistentSingleton<POLGameManager>.Instance.FindLevel(new POLMapLevelInfo(button.levelRootIndex, button.levelSubIndex));
+						if (lastLevelData.state == POLMapLevelInfo.GetLevelStateString(POLMapLevelInfo.MapLevelState.FINISHED))
 						{
 							levelData.state = 0;
 							endlessmodeButton.GetComponent<Image>().sprite = endlessButtonStatusSprites[1];
@@ -1544,21 +1540,21 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 		isEnteringLevel = true;
 		if (isOpenedByStatus)
 		{
-			POLPopoutController.CreatePopoutAlert(string.Empty, "YOU ARE ABOUT TO LEAVE CURRENT LEVEL AND GO TO THIS", POLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, (a, b) =>
+			POLPopoutController.CreatePopoutAlert(string.Empty, "YOU ARE ABOUT TO LEAVE CURRENT LEVEL AND GO TO THIS", POLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, (popout, action) =>
 				{
-					if (b == POLPopoutController.PopoutWindowAlertActionType.OnCancel)
+					if (action == POLPopoutController.PopoutWindowAlertActionType.OnCancel)
 					{
 						isEnteringLevel = false;
 						return;
 					}
 					else
-					if (b == POLPopoutController.PopoutWindowAlertActionType.OnConfirm)
+					if (action == POLPopoutController.PopoutWindowAlertActionType.OnConfirm)
 					{
 						PersistentSingleton<POLGameManager>.Instance.SetCurrentLevel(new POLMapLevelInfo(currentSelectedLevel.rootIndex, currentSelectedLevel.subIndex));
 						PersistentSingleton<POLGameManager>.Instance.enterChrisLevelIndex = currentSelectedLevel.rootIndex;
 						POLLoadingSceneController.LoadScene("t5");
 					}
-					else if (b == POLPopoutController.PopoutWindowAlertActionType.OnClose)
+					else if (action == POLPopoutController.PopoutWindowAlertActionType.OnClose)
 					{
 						isEnteringLevel = false;
 						return;
@@ -1595,7 +1591,7 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 
 	public IEnumerator ShowUnlockingAnimations()
 	{
-		Transform tf = Instantiate(buttonLevelFinishEffectPrefab, buttonWaitingToBeFinished.position, Quaternion.identity) as Transform;
+		Transform tf = Instantiate(buttonLevelFinishEffectPrefab, buttonWaitingToBeFinished.position, Quaternion.identity);
 		tf.parent = buttonWaitingToBeFinished;
 
 		enterButton.GetComponent<CanvasGroup>().alpha = 0;
@@ -1603,7 +1599,6 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 
 		foreach (Transform button in buttonsWaitingToBeUnlock)
 		{
-			POLMapButton mapButton = button.GetComponent<POLMapButton>();
 			button.transform.localScale = Vector3.zero;
 		}
 
@@ -1615,7 +1610,7 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 			POLMapButton mapButton = button.GetComponent<POLMapButton>();
 
 			mapButton.icon.gameObject.SetActive(true);
-			mapButton.gameObject.GetComponent<POLMapButton>().enabled = true;
+			mapButton.enabled = true;
 
 			button.transform.DOScale(1, 0.4F).SetUpdate(UpdateType.Normal, true);
 			if (i == (buttonsWaitingToBeUnlock.Count - 1) && POLJoystickerController.Instance.focusingStack.Count > 0
@@ -2056,7 +2051,6 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 		ROHelper.ListPlaceIndexTo<GameDataEditor.GDECharacterSkinData>(characterList, 20, 12);
 		ROHelper.ListPlaceIndexTo<GameDataEditor.GDECharacterSkinData>(characterList, 21, 13);
 
-		int neat = -1;
 		for (int i = 0; i < characterList.Count; i++)
 		{
 			GameDataEditor.GDECharacterSkinData ch = characterList[i];
@@ -2064,7 +2058,6 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 			if (!ch.owned)
 			{
 				skin = ch;
-				neat = i;
 				break;
 			}
 		}
@@ -2159,8 +2152,6 @@ public class POLMapUIController : MonoBehaviour, POLJoystickerController.Joystic
 	public void DEBUG_OpenSelectedLevel()
 	{
 		
-		int maxLevel = PersistentSingleton<POLGameManager>.Instance.GetLastLevelIndexInScene(currentSceneIndex);
-
 		PersistentSingleton<POLGameManager>.Instance.SetCurrentLevel(new POLMapLevelInfo(currentSelectedLevel.rootIndex, currentSelectedLevel.subIndex));
 		PersistentSingleton<POLGameManager>.Instance.SetCurrentLevel(currentSelectedLevel);
 		PersistentSingleton<POLGameManager>.Instance.enterChrisLevelIndex = currentSelectedLevel.rootIndex;
