@@ -26,7 +26,7 @@ public class POLFallMonsterTrigger : POLObjectTrigger
 	{
 		yield return new WaitForSeconds(d);
 
-		var monster = (Transform)Instantiate(fallMonsterPrefab);
+		var monster = Instantiate(fallMonsterPrefab);
 		monster.parent = transform.parent;
 		monster.GetComponent<POLFallMonster>().FallMonsterToStep(step, isFacingRight);
 	}

@@ -45,9 +45,9 @@ public class POLGameObjectPool : MonoBehaviour
 
 
 
-    public Transform Instantiate(Transform tf, Vector3 position, Quaternion qua)
+    public Transform Instantiate(Transform prefab, Vector3 position, Quaternion rotation)
     {
-        POLPoolingObject p = FindPoolingObject(tf);
+        POLPoolingObject p = FindPoolingObject(prefab);
         if (p != null)
         {
             UpdatePoolingObject(p);
@@ -66,7 +66,7 @@ public class POLGameObjectPool : MonoBehaviour
             if(obj != null)
             {
                 obj.position = position;
-                obj.rotation = qua;
+                obj.rotation = rotation;
                 if(obj.GetComponent<ParticleSystem>())
                 {
                     obj.GetComponent<ParticleSystem>().Clear();
@@ -87,7 +87,7 @@ public class POLGameObjectPool : MonoBehaviour
         int n = p.poolList.Count + p.usingList.Count;
         while(n < p.poolingNumber)
         {
-            Transform tf = (Transform)Instantiate(p.obj);
+            Transform tf = Instantiate(p.obj);
             tf.parent = this.transform;
             tf.gameObject.SetActive(false);
             p.poolList.Add(tf);

@@ -25,8 +25,8 @@ public class POLGhostFireTower : MonoBehaviour {
     public IEnumerator IEGenGhostFire() {
         Instantiate (startEffect, ghostPrefab.position, Quaternion.identity);
         yield return new WaitForSeconds (delay);
-        Transform ght = (Transform)Instantiate (ghostPrefab, ghostPrefab.position, Quaternion.identity) as Transform;
-        ght.parent = this.transform.parent;
-        ght.gameObject.SetActive (true);
+        Transform ghostFire = Instantiate (ghostPrefab, ghostPrefab.position, Quaternion.identity);
+        ghostFire.parent = this.transform.parent;
+        ghostFire.gameObject.SetActive (true);
     }
 }

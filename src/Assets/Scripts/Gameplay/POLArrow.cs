@@ -76,10 +76,10 @@ public class POLArrow : MonoBehaviour {
 			body.DOFade(1f, 0.3f);
 			transform.position = pos;
 
-			var p2 = POLGameController.Instance.cam.WorldToViewportPoint (transform.position);
-			if (fromRight == true && p2.x < -0.1f) {
+			var viewportPos = POLGameController.Instance.cam.WorldToViewportPoint (transform.position);
+			if (fromRight == true && viewportPos.x < -0.1f) {
 				DestroyObject (this.gameObject);
-			} else if (fromRight == false && p2.x > 1.1f) {
+			} else if (fromRight == false && viewportPos.x > 1.1f) {
 				DestroyObject (this.gameObject);
 			}
 		}

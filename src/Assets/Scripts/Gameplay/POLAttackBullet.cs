@@ -54,7 +54,7 @@ public class POLAttackBullet : MonoBehaviour {
 	{
 		hitted = true;
 		if (blastEffectPrefab != null) {
-			var effect = Instantiate (blastEffectPrefab,transform.position, Quaternion.identity) as Transform;
+			var effect = Instantiate (blastEffectPrefab,transform.position, Quaternion.identity);
 			Destroy (effect.gameObject, 0.6f);
 		}
 		Destroy (gameObject);

@@ -36,7 +36,7 @@ public class POLAttackableObject : MonoBehaviour {
 	{
 		if (hpProgressBar != null && isDead == false) {
 			
-			float target = currentHP / (float)maxHP;
+			float target = currentHP / maxHP;
 			target = Mathf.Lerp (hpProgressBar.value, target, Time.deltaTime * 8f);
 
 			hpProgressBar.value = target;
@@ -58,7 +58,7 @@ public class POLAttackableObject : MonoBehaviour {
 			hpProgressBar.gameObject.SetActive (false);
 		}
 
-		var effect = Instantiate (deadEffectPrefab,hittingCenterTransform.position, Quaternion.identity) as Transform;
+		var effect = Instantiate (deadEffectPrefab,hittingCenterTransform.position, Quaternion.identity);
 		Destroy (effect.gameObject, 0.8f);
 
 		Debug.Log ("AttackableObject dies");

@@ -32,9 +32,7 @@ public class POLSceneArrowIndicator : MonoBehaviour {
 			isRight = true;
 		}
 
-		float yy = followTransform.position.y;
-
-		Vector3 targetPosition = new Vector3 (camRect.max.x, yy, transform.position.z);
+		Vector3 targetPosition = new Vector3 (camRect.max.x, followTransform.position.y, transform.position.z);
 
 		if (!isRight) {
 			targetPosition.x = camRect.min.x;

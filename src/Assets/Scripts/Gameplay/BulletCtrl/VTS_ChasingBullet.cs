@@ -15,24 +15,23 @@ public class VTS_ChasingBullet : BulletScript {
     void Update () {  
 		if (state == "stop")
 			return;
-        float cangle;
+        float currentAngle;
         Vector3 position;
-        Vector3 mVector3;
         float dx;
         float dy;
-        List<GameObject> lisTargets;
-        Vector2 findTarget;
+        List<GameObject> visibleTargets;
+        Vector2 targetViewportPos;
 
-        cangle = transform.rotation.eulerAngles.z;
+        currentAngle = transform.rotation.eulerAngles.z;
         position = transform.position;
-        position.x = position.x + (Mathf.Cos(cangle / 57.3f) * 0.1f);
-        position.y = position.y + (Mathf.Sin(cangle / 57.3f) * 0.1f);
+        position.x = position.x + (Mathf.Cos(currentAngle / 57.3f) * 0.1f);
+        position.y = position.y + (Mathf.Sin(currentAngle / 57.3f) * 0.1f);
         transform.position = position; //move
         //find target state
-        lisTargets = new List<GameObject>();
-		findTarget = (Vector2)Camera.main.WorldToViewportPoint(targetToFind.transform.position);
-        if (findTarget.x > 0 && findTarget.x < 1)
-            lisTargets.Add(targetToFind);
+        visibleTargets = new List<GameObject>();
+		targetViewportPos = (Vector2)Camera.main.WorldToViewportPoint(targetToFind.transform.position);
+        if (targetViewportPos.x > 0 && targetViewportPos.x < 1)
+            visibleTargets.Add(targetToFind);
         switch (state)
         {
             case "out":
@@ -41,9 +40,9 @@ public class VTS_ChasingBullet : BulletScript {
                     state = "search";
                 break;
             case "search":
-                if (lisTargets.Count > 0)
+                if (visibleTargets.Count > 0)
                 {
-                    mtarget = lisTargets[Random.Range(0, lisTargets.Count)];
+                    mtarget = visibleTargets[Random.Range(0, visibleTargets.Count)];
                     state = "fly";
                 }
                 break;
@@ -56,7 +55,7 @@ public class VTS_ChasingBullet : BulletScript {
                 dx = position.x - mtarget.transform.position.x;
                 dy = position.y - mtarget.transform.position.y;
                 angle = Mathf.Atan2(-dy, -dx);
-                transform.rotation = Quaternion.Euler(new Vector3(0, 0, ROHelper.tweenToRotation(this.transform.rotation.eulerAngles.z, angle * 57.29578f, 7f)));
+                transform.rotation = Quaternion.Euler(new Vector3(0, 0, ROHelper.tweenToRotation(this.transform.rotation.eulerAngles.z, angle * Mathf.Rad2Deg, 7f)));
                 break;
             case "notarget":
                 float currentZ;

@@ -63,7 +63,7 @@ public class VTS_BaseEnemy : MonoBehaviour {
 
 
 
-	protected void AttackObject(GameObject ob)
+	protected void AttackObject(GameObject targetObject)
 	{
 		if (POLGameController.Instance.isGamePaused)
 			return;
@@ -78,21 +78,21 @@ public class VTS_BaseEnemy : MonoBehaviour {
 		{
 
 
-			var bulletGo = Instantiate (bulletPrefab,shootingPositionTransform.position,Quaternion.identity) as GameObject;
+			var bulletGo = Instantiate (bulletPrefab,shootingPositionTransform.position,Quaternion.identity);
 			var bullet=bulletGo.GetComponent<BulletScript>();
 			bullet.isEnemyBullet=true;
 			bullet.damage=damage;
 			// throw the ball at the target...
 			var rigidbody2D = bulletGo.GetComponent<Rigidbody2D>();
-			Quaternion t = ROMathHelper.FaceObject (this.transform.position, ob.transform.position, ROMathHelper.FacingDirection.UP);
-			rigidbody2D.AddForce (t *Vector3.right*1000);
+			Quaternion facing = ROMathHelper.FaceObject (this.transform.position, targetObject.transform.position, ROMathHelper.FacingDirection.UP);
+			rigidbody2D.AddForce (facing *Vector3.right*1000);
 			bullet.fromMonster=transform;
 			currentBullets.Add(bulletGo.transform);
 		}
 		else
 		{
-			if (ob.GetComponent<POLPlayer> ()) {
-				POLPlayer player = ob.GetComponent<POLPlayer> ();
+			if (targetObject.GetComponent<POLPlayer> ()) {
+				POLPlayer player = targetObject.GetComponent<POLPlayer> ();
 				player.Damage(damage,POLPlayer.PlayerDamagedType.MONSTER);
 			}
 		}
@@ -132,11 +132,11 @@ public class VTS_BaseEnemy : MonoBehaviour {
 	}
 
 	public virtual void ShowDamageAnimation() {
-		var cv = hpSlider.GetComponent<CanvasGroup>();
-		cv.DOKill (false);
-		cv.DOFade (1, 0.1f)
+		var canvasGroup = hpSlider.GetComponent<CanvasGroup>();
+		canvasGroup.DOKill (false);
+		canvasGroup.DOFade (1, 0.1f)
 			.OnComplete (() => {
-				cv.DOFade(0, 0.5f)
+				canvasGroup.DOFade(0, 0.5f)
 					.SetDelay(0.7f);
 			});
 	}
@@ -179,9 +179,9 @@ public class VTS_BaseEnemy : MonoBehaviour {
 	void BlinkWhite()
 	{
 		Renderer[] renderers = GetComponentsInChildren<Renderer>();
-		foreach(Renderer i in renderers)
+		foreach(Renderer childRenderer in renderers)
 		{
-			i.material.color = Color.red;
+			childRenderer.material.color = Color.red;
 		}
 	}
 

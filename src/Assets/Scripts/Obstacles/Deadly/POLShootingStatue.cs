@@ -28,7 +28,7 @@ public class POLShootingStatue : MonoBehaviour {
 	}
 
     public void Shoot() {
-        Transform tempBullet = Instantiate(bulletPrefab, shootingPosTransform.position, Quaternion.identity) as Transform;
+        Transform tempBullet = Instantiate(bulletPrefab, shootingPosTransform.position, Quaternion.identity);
         tempBullet.GetComponent<POLStatueBullet>().SetDirection(isFacingRight);
     }
 

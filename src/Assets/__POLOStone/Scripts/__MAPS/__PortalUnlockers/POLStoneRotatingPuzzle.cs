@@ -83,29 +83,28 @@ public class POLStoneRotatingPuzzle : MonoBehaviour {
 		}
 	}
 
-	public void RotateStepRelatedTransform(Transform sf)
+	public void RotateStepRelatedTransform(Transform step)
 	{
-		Transform step=sf;
 		int stepIndex=stepTransforms.IndexOf (step);
-		POLStoneRotatingPuzzleLinkIndexes movableStep = null;
+		POLStoneRotatingPuzzleLinkIndexes stepLinks = null;
 		for (int i = 0; i < linkedIndexes.Count; i++) {
-			var si=linkedIndexes[i];
-			if(si.index==stepIndex)
+			var linkEntry=linkedIndexes[i];
+			if(linkEntry.index==stepIndex)
 			{
-				movableStep=si;
+				stepLinks=linkEntry;
 				break;
 			}
 		}
-		if (movableStep != null) {
-			for (int i = 0; i < movableStep.links.Count; i++) {
-				int si = movableStep.links [i];
-				Transform targetStep = rotateTransforms [si];
-				int currentRoateValue=currentStoneStepsZRotateValue[si];
+		if (stepLinks != null) {
+			for (int i = 0; i < stepLinks.links.Count; i++) {
+				int linkedIndex = stepLinks.links [i];
+				Transform targetStep = rotateTransforms [linkedIndex];
+				int currentRoateValue=currentStoneStepsZRotateValue[linkedIndex];
 				currentRoateValue+=movingSpeedZPerRoate;
 				currentRoateValue=currentRoateValue % 360;
 				POLAudioManager.PlayInGameEffect (POLAudioManager.Instance.effect_puzzleMove,0.3f);
 				targetStep.DORotate(new Vector3(0, 0, currentRoateValue), 0.5f);
-				currentStoneStepsZRotateValue[si]=currentRoateValue;
+				currentStoneStepsZRotateValue[linkedIndex]=currentRoateValue;
 			}
 		}
 		ActivePoleSign ();
@@ -114,20 +113,20 @@ public class POLStoneRotatingPuzzle : MonoBehaviour {
 	public void ActivePoleSign()
 	{
 		var currentStepIndex=steps.IndexOf (POLGameController.Instance.currentStep);
-		POLStoneRotatingPuzzleLinkIndexes movableStep = null;
+		POLStoneRotatingPuzzleLinkIndexes stepLinks = null;
 		for (int i = 0; i < linkedIndexes.Count; i++) {
-			var si=linkedIndexes[i];
-			if(si.index==currentStepIndex)
+			var linkEntry=linkedIndexes[i];
+			if(linkEntry.index==currentStepIndex)
 			{
-				movableStep=si;
+				stepLinks=linkEntry;
 				break;
 			}
 		}
 
-		if (movableStep != null) {
+		if (stepLinks != null) {
 			for (int i = 0; i < rotateTransforms.Count; i++) {
-				var step=rotateTransforms[i];
-				SpriteRenderer sprite=step.GetComponent<SpriteRenderer> ();
+				var rotateTransform=rotateTransforms[i];
+				SpriteRenderer sprite=rotateTransform.GetComponent<SpriteRenderer> ();
 				int targetValue = targetZRoateValue [i];
 				if(currentStoneStepsZRotateValue[i]==targetValue)
 				{
@@ -135,7 +134,7 @@ public class POLStoneRotatingPuzzle : MonoBehaviour {
 						POLAudioManager.PlayInGameEffect (POLAudioManager.Instance.effect_puzzleRight,1);
 					sprite.color=correctObjectsColor;
 				}else{
-					if(movableStep.links.Contains(i))
+					if(stepLinks.links.Contains(i))
 					{
 					   sprite.color=rotatingObjectsColor;
 					}else{
@@ -145,8 +144,8 @@ public class POLStoneRotatingPuzzle : MonoBehaviour {
 			}
 		} else {
 			for (int i = 0; i < rotateTransforms.Count; i++) {
-				var step=rotateTransforms[i];
-				SpriteRenderer sprite=step.GetComponent<SpriteRenderer> ();
+				var rotateTransform=rotateTransforms[i];
+				SpriteRenderer sprite=rotateTransform.GetComponent<SpriteRenderer> ();
 				int targetValue = targetZRoateValue [i];
 				if(currentStoneStepsZRotateValue[i]==targetValue)
 				{

@@ -77,21 +77,21 @@ public class POLStonesMovingPlacer : MonoBehaviour {
 				POLGameController.Instance.player.transform.parent=stepTransforms[currentIndex];
 				if (movingTimer >= movingInterval) {
 					movingTimer = 0;
-					List<int> crr= new List<int>();
+					List<int> movingStepIndexes= new List<int>();
 					for (int i = 0; i < linkedIndexes.Count; i++) {
-						var si=linkedIndexes[i];
-						if(si.links.Contains(currentIndex))
+						var linkEntry=linkedIndexes[i];
+						if(linkEntry.links.Contains(currentIndex))
 						{
-							crr=si.links;
+							movingStepIndexes=linkEntry.links;
 							break;
 						}
 					}
-					if(crr.Count==0)
+					if(movingStepIndexes.Count==0)
 					{
-						crr.Add(currentIndex);
+						movingStepIndexes.Add(currentIndex);
 					}
-					for (int i = 0; i < crr.Count; i++) {
-						Transform step = stepTransforms [crr[i]];
+					for (int i = 0; i < movingStepIndexes.Count; i++) {
+						Transform step = stepTransforms [movingStepIndexes[i]];
 						MoveStepTransform (step);
 						print ("moving "+i);
 					}
@@ -101,33 +101,32 @@ public class POLStonesMovingPlacer : MonoBehaviour {
 		}
 	}
 
-	public void MoveStepTransform(Transform sf)
+	public void MoveStepTransform(Transform step)
 	{
-		Transform step=sf;
 		int stepIndex=stepTransforms.IndexOf (step);
 		int movingDir = movingDirs [stepIndex];
-		int indexIndex = currentStoneStepsYIndex [stepIndex];
-		if(indexIndex<=0)
+		int yIndex = currentStoneStepsYIndex [stepIndex];
+		if(yIndex<=0)
 		{
 			movingDir = movingDirs[stepIndex] = 1;
 		}
 
 		if(movingDir==0)
 		{
-			indexIndex--;
-			if(indexIndex<=0)
+			yIndex--;
+			if(yIndex<=0)
 			{
 				movingDirs[stepIndex]=1;
 			}
 		}else{
-			indexIndex++;
-			if(indexIndex>=stepYPositions.Count-1)
+			yIndex++;
+			if(yIndex>=stepYPositions.Count-1)
 			{
 				movingDirs[stepIndex]=0;
 			}
 		}
 
-		currentStoneStepsYIndex [stepIndex] = indexIndex;
+		currentStoneStepsYIndex [stepIndex] = yIndex;
 		Vector3 targetPosition=step.position;
 		targetPosition.y = stepYPositions [currentStoneStepsYIndex [stepIndex]];
 		step.DOMove (targetPosition,0.3f).SetEase(Ease.InSine);
@@ -160,30 +159,30 @@ public class POLStonesMovingPlacer : MonoBehaviour {
 	public void ActivePoleSign()
 	{
 		int currentPointIndex = steps.IndexOf (POLGameController.Instance.currentStep);
-		List<int> crr= new List<int>();
+		List<int> movingStepIndexes= new List<int>();
 		for (int i = 0; i < linkedIndexes.Count; i++) {
-			var si=linkedIndexes[i];
-			if(si.links.Contains(currentPointIndex))
+			var linkEntry=linkedIndexes[i];
+			if(linkEntry.links.Contains(currentPointIndex))
 			{
-				crr=si.links;
+				movingStepIndexes=linkEntry.links;
 				break;
 			}
 		}
-		if(crr.Count==0)
+		if(movingStepIndexes.Count==0)
 		{
-			crr.Add(currentPointIndex);
+			movingStepIndexes.Add(currentPointIndex);
 		}
 
 		for (int i = 0; i < steps.Count; i++) {
 			Color signColor=new Color (0, 1, 1, 1);
 			var sign=signs[i];
-			int isValue=currentStoneStepsYIndex[i];
+			int currentYIndex=currentStoneStepsYIndex[i];
 			int targetValue = targetYIndex [i];
-			if(isValue==targetValue)
+			if(currentYIndex==targetValue)
 			{
 				signColor=new Color (0.8f, 1f, 0f, 1);
 			}
-			if(crr.Contains(i))
+			if(movingStepIndexes.Contains(i))
 			{
 				signColor.a=1;
 			}else{
@@ -201,9 +200,9 @@ public class POLStonesMovingPlacer : MonoBehaviour {
 	{
 		int correctFloorCount = 0;
 		for (int i = 0; i < steps.Count; i++) {
-			int isValue=currentStoneStepsYIndex[i];
+			int currentYIndex=currentStoneStepsYIndex[i];
 			int targetValue = targetYIndex [i];
-			if(isValue==targetValue)
+			if(currentYIndex==targetValue)
 			{
 				correctFloorCount++;
 			}
