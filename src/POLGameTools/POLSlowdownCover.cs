@@ -16,11 +16,11 @@ public class POLSlowdownCover : MonoBehaviour {
 		if (bullet != null) {
 			
 			if (Input.GetMouseButton (0) || Input.GetMouseButtonUp (0)) {
-				Vector3 pos = Input.mousePosition;
-				pos.z = center.transform.position.z - POLGameController.Instance.cam.transform.position.z;
-				Vector3 pos2 = POLGameController.Instance.cam.ScreenToWorldPoint (pos);
-				center.rotation = ROMathHelper.FaceObject((Vector2)center.position,(Vector2)pos2,ROMathHelper.FacingDirection.DOWN);
-				Debug.Log("pos is" + pos2.ToString() +  "center is " + center.position.ToString());
+				Vector3 screenPos = Input.mousePosition;
+				screenPos.z = center.transform.position.z - POLGameController.Instance.cam.transform.position.z;
+				Vector3 touchWorldPos = POLGameController.Instance.cam.ScreenToWorldPoint (screenPos);
+				center.rotation = ROMathHelper.FaceObject(center.position,touchWorldPos,ROMathHelper.FacingDirection.DOWN);
+				Debug.Log("pos is" + touchWorldPos.ToString() +  "center is " + center.position.ToString());
 				if(Input.GetMouseButtonUp(0)) {
 					Vector3 dir = Quaternion.AngleAxis(center.rotation.eulerAngles.z, Vector3.forward) * Vector3.up;
 					bullet.GetComponent<Rigidbody2D>().velocity = Vector2.zero;

@@ -10,13 +10,13 @@ public class POLFruit : MonoBehaviour
 	public Image lightBubble;
 	public Image body;
 
-	public void SetState(bool av)
+	public void SetState(bool available)
 	{
 		GetComponentInChildren<Button>().transition = Selectable.Transition.ColorTint;
 		GetComponentInChildren<Button>().onClick.RemoveListener(OpenFruit);
 		GetComponentInChildren<Button>().onClick.AddListener(OpenFruit);
 
-		isAvailable = av;
+		isAvailable = available;
 		UpdateState();
 	}
 
@@ -66,11 +66,11 @@ public class POLFruit : MonoBehaviour
 
 	public IEnumerator IEOpenFruit()
 	{
-		Transform tf = null;
+		Transform magic = null;
 		if (POLTreeController.Instance.openFruitMagic != null)
 		{
-			tf = Instantiate(POLTreeController.Instance.openFruitMagic, transform.position, Quaternion.identity) as Transform;
-			tf.gameObject.SetActive(true);
+			magic = Instantiate(POLTreeController.Instance.openFruitMagic, transform.position, Quaternion.identity);
+			magic.gameObject.SetActive(true);
 		}
 		yield return new WaitForSeconds(0.5f);
 		body.enabled = false;
@@ -78,9 +78,9 @@ public class POLFruit : MonoBehaviour
 		yield return new WaitForSeconds(0.3f);
 
 		body.enabled = true;
-		if (tf != null)
+		if (magic != null)
 		{
-			Destroy(tf.gameObject);
+			Destroy(magic.gameObject);
 		}
 
 		SetState(false);

@@ -153,8 +153,7 @@ public class POLGameEnergySkillButton : MonoBehaviour
     {
         if (currentValue < requireCoins.Count)
         {
-            int val = requireCoins[currentValue];
-            costLabel.text = string.Empty+val;
+            costLabel.text = string.Empty+requireCoins[currentValue];
         }
 
 

@@ -72,7 +72,6 @@ public class POLSkillButton2 : MonoBehaviour {
 		Text numTextControl = currentShowingTransform.FindChild("num").GetComponent<Text>();
 		Image skillImageControl = currentShowingTransform.FindChild("Image").GetComponent<Image>();
 		GameDataEditor.GDESkillData skillData = PersistentSingleton<POLGameManager>.Instance.GetSkill(skillName);
-		GameDataEditor.GDESkillData preSkillData = PersistentSingleton<POLGameManager>.Instance.GetSkill(preRequireSkillName);
 		if (state == POLSkillButton2.POLSkillButton2State.UNLOCKED) {
 			numTextControl.text = POLGameManager.GetTranslation(skillData.des);
 			skillImageControl.sprite = skillImageSprite;

@@ -35,24 +35,24 @@ public class POLSkillControlLayer2 : MonoBehaviour,POLJoystickerController.Joyst
 	public void OnGameControllerLostFocus() {
 
 	}
-    public void SetupSkillButtons(List<string> names, Transform tf)
+    public void SetupSkillButtons(List<string> names, Transform skillScroll)
     {
         float paddingX = 170;
         float space = 220;
         for (int i = 0; i < names.Count; i++)
         {
-            string name = names[i];
+            string skillName = names[i];
             string preRequireSkillName=string.Empty;
             if(i>0) {
                 preRequireSkillName = names[i-1];
             }
             Transform button = Instantiate(skillButtonPrefab);
-            button.transform.parent = tf.GetComponentInChildren<ScrollRect>().content;
+            button.transform.parent = skillScroll.GetComponentInChildren<ScrollRect>().content;
             POLSkillButton2 control = button.GetComponent<POLSkillButton2>();
 			control.preRequireSkillName = preRequireSkillName;
-            control.skillName = name;
+            control.skillName = skillName;
             control.myIndex = i;
-            control.skillImageSprite = FindSpriteByName(name);
+            control.skillImageSprite = FindSpriteByName(skillName);
             control.UpdateSkillState();
             button.localPosition = new Vector3(paddingX + i * space, 0, 0);
             button.localScale = Vector3.one;
@@ -65,8 +65,8 @@ public class POLSkillControlLayer2 : MonoBehaviour,POLJoystickerController.Joyst
                 interval.localScale = Vector3.one;
             }
         }
-        Vector2 originSize = tf.GetComponentInChildren<ScrollRect>().content.GetComponent<RectTransform>().sizeDelta;
-        tf.GetComponentInChildren<ScrollRect>().content.GetComponent<RectTransform>().sizeDelta = new Vector2(paddingX * 2 + space * names.Count, originSize.y);
+        Vector2 originSize = skillScroll.GetComponentInChildren<ScrollRect>().content.GetComponent<RectTransform>().sizeDelta;
+        skillScroll.GetComponentInChildren<ScrollRect>().content.GetComponent<RectTransform>().sizeDelta = new Vector2(paddingX * 2 + space * names.Count, originSize.y);
     }
     Sprite FindSpriteByName(string name)
     {

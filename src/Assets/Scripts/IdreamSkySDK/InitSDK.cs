@@ -12,11 +12,11 @@ public class InitSDK : MonoBehaviour
 	{
         AggregationAdsSDK.AggregationVideoAd.InitSDK("YOUR_AD_APP_ID");
 
-		var sc = GameObject.Find ("IdreamSkySDKCallback");
-		if (sc == null) {
-			sc = new GameObject ("IdreamSkySDKCallback");
-			DontDestroyOnLoad (sc);
-			sc.AddComponent<IdreamSkySDKCallback> ();
+		var callbackObject = GameObject.Find ("IdreamSkySDKCallback");
+		if (callbackObject == null) {
+			callbackObject = new GameObject ("IdreamSkySDKCallback");
+			DontDestroyOnLoad (callbackObject);
+			callbackObject.AddComponent<IdreamSkySDKCallback> ();
 		}
 		IdreamSkySDK.InitSDK ();
 
@@ -24,13 +24,13 @@ public class InitSDK : MonoBehaviour
 
 
 		//SDK初始化功能，配置业务
-		StartCoroutine( IdreamSkySDKServerConfig.Start((string p) => {
+		StartCoroutine( IdreamSkySDKServerConfig.Start((string configJson) => {
 			try {
-				JSONArray arr = JSON.Parse(p).AsArray;
-				if (arr != null) {
-					foreach (var i in arr) {
-						if (i != null && i ["event_ext"] != null) {
-							JSONNode node = JSON.Parse ((string)(i ["event_ext"]));
+				JSONArray configs = JSON.Parse(configJson).AsArray;
+				if (configs != null) {
+					foreach (var config in configs) {
+						if (config != null && config ["event_ext"] != null) {
+							JSONNode node = JSON.Parse (config ["event_ext"]);
 							if (node != null && node ["Community"] != null) {
 								IdreamSkySDKServerConfig.Community = node ["Community"].AsBool;
 							}
