@@ -180,7 +180,7 @@ public class POLPlayer : MonoBehaviour {
 		if (target == null || attackBulletPrefab == null) {
 			return;
 		}
-		Transform bulletTransform = Instantiate(attackBulletPrefab, transform.position, Quaternion.identity) as Transform;
+		Transform bulletTransform = Instantiate(attackBulletPrefab, transform.position, Quaternion.identity);
 		POLAttackBullet bullet = bulletTransform.GetComponent<POLAttackBullet>();
 		bullet.target = target;
 		bullet.ShootBulletToObject(target, attackRadius);

@@ -92,7 +92,7 @@ public static class ROHelper {
 		return current + (delta > 0 ? speed : -speed);
 	}
 
-	// no tk2d here: fades the Text children
+	// fades the Text children
 	public static void FadeAllTK2DTextMeshesChildren(Transform root, float alpha, float time) {
 		foreach (Text t in root.GetComponentsInChildren<Text>()) {
 			t.DOFade(alpha, time);

@@ -10,7 +10,7 @@ public static class ROMathHelper {
 
 	public static Quaternion FaceObject(Vector2 from, Vector2 to, FacingDirection facing) {
 		Vector2 direction = to - from;
-		float angle = Mathf.Atan2(direction.y, direction.x) * 57.29578f;
+		float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
 		return Quaternion.AngleAxis(angle - (float)facing, Vector3.forward);
 	}
 }

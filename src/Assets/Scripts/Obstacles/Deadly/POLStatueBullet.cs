@@ -23,8 +23,8 @@ public class POLStatueBullet : MonoBehaviour {
 		pos.x += dir * speedPerSecond * Time.deltaTime;
 		transform.position = pos;
 
-		Vector3 p = POLGameController.Instance.cam.WorldToViewportPoint(pos);
-		if (p.x < -0.1f || p.x > 1.1f) {
+		Vector3 viewportPoint = POLGameController.Instance.cam.WorldToViewportPoint(pos);
+		if (viewportPoint.x < -0.1f || viewportPoint.x > 1.1f) {
 			Destroy(gameObject);
 		}
 	}

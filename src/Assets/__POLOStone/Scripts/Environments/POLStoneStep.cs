@@ -20,11 +20,11 @@ public class POLStoneStep : MonoBehaviour {
 	public bool isStepped = false;
 	public bool isFocusing = false;
 
-	public void ChangeStepTo(StepType t)
+	public void ChangeStepTo(StepType stepType)
 	{
-		type = t;
+		type = stepType;
 		if (POLGameController.Instance != null) {
-			body.sprite = t == StepType.TYPE_MOON ? POLGameController.Instance.moonStepSprite : POLGameController.Instance.starStepSprite;
+			body.sprite = stepType == StepType.TYPE_MOON ? POLGameController.Instance.moonStepSprite : POLGameController.Instance.starStepSprite;
 		}
 	}
 
@@ -93,9 +93,9 @@ public class POLStoneStep : MonoBehaviour {
 
 	public void OnJumpOutOfStep()
 	{
-		Transform p = POLGameController.Instance.player.transform;
-		if (p.parent != null && p.parent.GetComponentInParent<POLLevelManager>() != null) {
-			p.parent = null;
+		Transform playerTransform = POLGameController.Instance.player.transform;
+		if (playerTransform.parent != null && playerTransform.parent.GetComponentInParent<POLLevelManager>() != null) {
+			playerTransform.parent = null;
 		}
 	}
 }
